@@ -1,0 +1,7 @@
+namespace MyMusic.ManageMent
+{
+    public partial class CheckLogin
+    {
+        protected System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using Common;
+using MyMusic.BLL;
+
+namespace MyMusic.ManageMent.Templets
+{
+    public partial class Do_Link : System.Web.UI.Page
+    {
+        private int nID = 0;
+        private string aCtion;
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
+            {
+                aCtion = Request.QueryString["a"].Trim();
+            }
+            else
+            {
+                txtConsumeID.Text = "此编号将由系统自动生成";
+                txtActDAT.Text = System.DateTime.Now.ToString();
+            }
+            if (Request.QueryString["id"] != null)
+            {
+                nID = System.Convert.ToInt32(Request.QueryString["id"].ToString());
+                txtConsumeID.Text = nID.ToString();
+            }
+            if (!IsPostBack)
+            {
+                if (aCtion == "edit")
+                {
+                    BindData();
+                }
+                if (aCtion == "del")
+                {
+                    SiteLink bll = new SiteLink();
+                    bll.Delete(nID);
+                    Response.Write("<script>alert('删除成功');window.location.replace('Admin_Link.aspx');</script>");
+                }
+                if (aCtion == "add")//添加功能
+                {
+                    txtConsumeID.Text = "此编号将由系统自动生成";
+                    txtActDAT.Text = System.DateTime.Now.ToString();
+                }
+                Button2.ToolTip = "提交";
+            }
+        }
+
+        protected void BindData()
+        {
+            SiteLink bll = new SiteLink();
+            MyMusic.Model.SiteLink modle = bll.GetModel(nID);
+            this.txtSubject.Text = modle.SiteName;
+            this.txtDomain.Text = modle.SiteDomian;
+            this.txtConsumeID.Text = modle.LinkID.ToString();
+            this.txtActDAT.Text = modle.CreateDate.ToString();
+        }
+
+        //修改
+        protected void Edit()
+        {
+            SiteLink bll = new SiteLink();
+            MyMusic.Model.SiteLink modle = new MyMusic.Model.SiteLink();
+            modle.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            modle.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
+            modle.LinkID = Convert.ToInt32(txtConsumeID.Text.Trim());
+            modle.ID = nID;
+            bll.Update(modle);
+            Response.Write("<script>alert('修改成功');window.location.replace('Admin_Link.aspx');</script>");
+        }
+        //新增
+        protected void Add()
+        {
+            SiteLink bll = new SiteLink();
+            MyMusic.Model.SiteLink modle = new MyMusic.Model.SiteLink();
+            
+            modle.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            modle.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
+            modle.LinkID = Convert.ToInt32(Common.Utils.GenCode("SiteLink", "LinkID"));
+            modle.CreateDate = DateTime.Now;
+            bll.Add(modle);
+            Response.Write("<script>alert('添加成功');window.location.replace('Admin_Link.aspx');</script>");
+        }
+
+        protected void Button2_Click(object sender, EventArgs e)
+        {
+            if (aCtion == "edit") Edit();
+            else Add();
+        }
+    }
+}
