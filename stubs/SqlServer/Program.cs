@@ -1,0 +1,1 @@
+namespace SqlServer { static class Program { static void Main() {} } }
