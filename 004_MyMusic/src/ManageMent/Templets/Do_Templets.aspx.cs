@@ -38,7 +38,7 @@ namespace MyMusic.ManageMent.Templets
 
         private string GetTempletFile()
         {
-            string folder = Server.MapPath("/templets/" + SystemInfo.GetSystemInfo().SiteStyle + "/");
+            string folder = Server.MapPath("/templets/" + AppClass.SystemInfo.GetSystemInfo().SiteStyle + "/");
             string basePath = Path.GetFullPath(folder);
             if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 basePath += Path.DirectorySeparatorChar;

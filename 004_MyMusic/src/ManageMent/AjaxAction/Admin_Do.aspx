@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Admin_Do.aspx.cs" Inherits="MyMusic.ManageMent.AjaxAction.Do" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="WebProxy.aspx.cs" Inherits="MyMusic.ManageMent.AjaxAction.WebProxy" %>
