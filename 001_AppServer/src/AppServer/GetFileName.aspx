@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="GetFileName.aspx.cs" Inherits="AppServer.GetFileName" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="UploadService.cs" Class="UploadFileWebService.UploadService" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="GetComment.ashx.cs" Class="MyMusic.Action.GetComment" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="TrcakInfo.ashx.cs" Class="MyMusic.Action.TrcakInfo" %>

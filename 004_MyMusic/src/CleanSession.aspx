@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="CleanSession.aspx.cs" Inherits="MyMusic.CleanSession" %>
