@@ -17,8 +17,8 @@ namespace MyMusic
                 string userType = Request.QueryString["user"].ToString().ToLowerInvariant();
                 if (userType == "admin")
                 {
-                    Session["VALNOREX_AdminID"] = null;
-                    Session["VALNOREX_AdminName"] = null;
+                    Session["KEN_AdminID"] = null;
+                    Session["KEN_AdminName"] = null;
                     Session["VALNOREX_AdminPM"] = null;
                 }
                 else
