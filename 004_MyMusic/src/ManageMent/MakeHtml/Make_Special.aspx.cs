@@ -6,7 +6,6 @@ using MyMusic.AppClass;
 using MyMusic.Model;
 using MyMusic.BLL;
 using MyMusic.DBUtility;
-using Tool;
 
 namespace MyMusic.ManageMent.MakeHtml
 {

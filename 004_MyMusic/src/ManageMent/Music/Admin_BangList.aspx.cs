@@ -144,8 +144,8 @@ namespace MyMusic.ManageMent.Music
                 ck1.Text = e.Row.Cells[1].Text;
                 if (e.Row.Cells[2].Text != "")
                 {
-                    // The chart name links to its track list, keyed by ID from cell 1.
-                    e.Row.Cells[2].Text = "<a href=\"Admin_BangList_Music.aspx?page=1&b=" + e.Row.Cells[1].Text + "\">" + e.Row.Cells[2].Text + "</a>";
+                    // The chart name links to its track list, keyed by BangListID from cell 3.
+                    e.Row.Cells[2].Text = "<a href=\"Admin_BangList_Music.aspx?page=1&b=" + e.Row.Cells[3].Text + "\">" + e.Row.Cells[2].Text + "</a>";
                 }
 
                 string ID = "";

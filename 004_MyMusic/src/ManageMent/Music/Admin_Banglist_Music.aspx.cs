@@ -36,6 +36,11 @@ namespace MyMusic.ManageMent.Music
             this.nowFileName = Request.FilePath + "?page=1";
             if (!this.Page.IsPostBack)
             {
+                if (Utility.GetRequest("a") == "del")//删除榜单中的一首歌曲
+                {
+                    new MyMusic.BLL.MusicForBang().Delete(int.Parse(Utility.GetRequest("id")));
+                    Response.Redirect("Admin_BangList_Music.aspx?page=1&b=" + Utility.GetRequest("b"));
+                }
                 if (!string.IsNullOrEmpty(Request.QueryString["page"]))
                 {
                     string nowPage = "";
@@ -177,16 +182,16 @@ namespace MyMusic.ManageMent.Music
                 }
 
                 string ID = "";
-                string u = "Do_BangList.aspx";
+                string u = "Admin_BangList_Music.aspx";
 
-                ID = e.Row.Cells[0].Text;
+                ID = e.Row.Cells[1].Text;
 
                 e.Row.Attributes.Add("onmouseover", "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
 
                 TableCell lasttd = e.Row.Cells[5];
 
-                lasttd.Text = "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + u + "?a=del&id=" + ID + "'\">删除</a>";
+                lasttd.Text = "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + u + "?a=del&id=" + ID + "&b=" + nBangListID + "'\">删除</a>";
             }
         }
 

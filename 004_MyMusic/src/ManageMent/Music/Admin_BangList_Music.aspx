@@ -1,0 +1,32 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Admin_Banglist_Music.aspx.cs" Inherits="MyMusic.ManageMent.Music.Admin_Banglist_Music" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>榜单歌曲</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <a href="Admin_BangList.aspx">返回榜单</a>
+    <asp:TextBox ID="txtKW" runat="server" AutoPostBack="true" OnTextChanged="txtKW_TextChanged"></asp:TextBox>
+    <asp:Button ID="btnSearch" runat="server" Text="搜索" OnClick="btnSearch_Click" />
+    <asp:GridView ID="gView" runat="server" AutoGenerateColumns="true" OnRowDataBound="gView_RowDataBound" OnPageIndexChanging="gView_PageIndexChanging">
+        <Columns>
+            <asp:TemplateField>
+                <ItemTemplate><asp:CheckBox ID="CheckBox1" runat="server" /></ItemTemplate>
+            </asp:TemplateField>
+        </Columns>
+    </asp:GridView>
+    <asp:Button ID="Button1" runat="server" Text="删除所选" OnClick="Button1_Click" />
+    <asp:Label ID="lblInfo" runat="server"></asp:Label>
+    <div>
+        <asp:Button ID="btnFrist" runat="server" Text="|&lt;" OnClick="btnFrist_Click" />
+        <asp:Button ID="btnPre" runat="server" Text="&lt;" OnClick="btnPre_Click" />
+        <asp:DropDownList ID="ddlPageIndex" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlPageIndex_SelectedIndexChanged"></asp:DropDownList>
+        <asp:Button ID="btnNext" runat="server" Text="&gt;" OnClick="btnNext_Click" />
+        <asp:Button ID="btnEnd" runat="server" Text="&gt;|" OnClick="btnEnd_Click" />
+        共 <%= RecordCount %> 条
+    </div>
+</form>
+</body>
+</html>
