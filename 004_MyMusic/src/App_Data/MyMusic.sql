@@ -136,3 +136,21 @@ CREATE TABLE [Log] (
 	[CreateDate] datetime NULL DEFAULT GETDATE()
 )
 GO
+-- 分页存储过程: 返回 @tbname 中满足 @Where 的第 @PageCurrent 页 (@PageSize 条), 列为 @FieldShow, 按 @FieldOrder 排序
+CREATE PROCEDURE sp_PageView
+	@tbname nvarchar(100),
+	@FieldKey nvarchar(100),
+	@PageCurrent int,
+	@PageSize int,
+	@FieldShow nvarchar(2000),
+	@FieldOrder nvarchar(200),
+	@Where nvarchar(2000),
+	@RecordCount int = 0
+AS
+BEGIN
+	SET NOCOUNT ON;
+	EXEC('SELECT ' + @FieldShow + ' FROM ' + @tbname + ' WHERE ' + @Where + ' ORDER BY ' + @FieldOrder
+		+ ' OFFSET ' + CAST(CASE WHEN @PageCurrent > 1 THEN (@PageCurrent - 1) * @PageSize ELSE 0 END AS nvarchar(20))
+		+ ' ROWS FETCH NEXT ' + CAST(@PageSize AS nvarchar(20)) + ' ROWS ONLY');
+END
+GO
