@@ -112,7 +112,7 @@ namespace SqlServer
                     byte type, status;
                     var msg = ReadMessage(out type, out status);
                     if (msg == null) return;
-                    if ((status & 0x08) != 0) Database = engine.DatabaseName;  // reset connection (pool reuse)
+                    if ((status & 0x18) != 0) Database = engine.DatabaseName;  // reset connection (pool reuse)
                     var w = new TokenWriter();
                     switch (type)
                     {

@@ -136,6 +136,7 @@ namespace SqlServer
 
         static string CreateTable(string st)
         {
+            st = Regex.Replace(st, @"""(\w+)""(?=\s*(\(|NULL\b|NOT\b|IDENTITY\b|DEFAULT\b|PRIMARY\b|,|\)))", "$1", I);
             st = Regex.Replace(st, @"""?\b(?:int|bigint)""?\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?(\s+NOT\s+NULL)?(\s+PRIMARY\s+KEY)?(\s+(NON)?CLUSTERED)?",
                 "INTEGER PRIMARY KEY AUTOINCREMENT", I);
             if (st.IndexOf("AUTOINCREMENT", StringComparison.Ordinal) >= 0)
