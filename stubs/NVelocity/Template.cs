@@ -307,7 +307,7 @@ namespace NVelocity
         {
             for (int pass = 0; pass < 2; pass++)
             {
-                foreach (MethodInfo m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+                foreach (MethodInfo m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
                 {
                     if (!string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)) continue;
                     ParameterInfo[] ps = m.GetParameters();
