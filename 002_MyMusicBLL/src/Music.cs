@@ -16,6 +16,14 @@ namespace MyMusic.BLL
 		#region  BasicMethod
 
 		/// <summary>
+		/// 更新一条数据
+		/// </summary>
+		public void Update(MyMusic.Model.Music model)
+		{
+			dal.Update(model);
+		}
+
+		/// <summary>
 		/// 根据歌曲ID删除一条数据
 		/// </summary>
 		public void DeleteByMusicID(int MusicID)

@@ -29,6 +29,63 @@ namespace MyMusic.DAL
 		}
 
 		/// <summary>
+		/// 更新一条数据
+		/// </summary>
+		public void Update(MyMusic.Model.Music model)
+		{
+			StringBuilder strSql=new StringBuilder();
+			strSql.Append("update Music set ");
+			strSql.Append("MusicID=@MusicID,");
+			strSql.Append("MusicName=@MusicName,");
+			strSql.Append("PinYinName=@PinYinName,");
+			strSql.Append("DefaultCode=@DefaultCode,");
+			strSql.Append("HostID=@HostID,");
+			strSql.Append("CodeType=@CodeType,");
+			strSql.Append("FileName=@FileName,");
+			strSql.Append("SingerID=@SingerID,");
+			strSql.Append("SpecialID=@SpecialID,");
+			strSql.Append("Language=@Language,");
+			strSql.Append("PlayUrl=@PlayUrl,");
+			strSql.Append("LrcContent=@LrcContent,");
+			strSql.Append("TextContent=@TextContent,");
+			strSql.Append("IsLocal=@IsLocal");
+			strSql.Append(" where ID=@ID ");
+			SqlParameter[] parameters = {
+					new SqlParameter("@ID", SqlDbType.Int,4),
+					new SqlParameter("@MusicID", SqlDbType.Int,4),
+					new SqlParameter("@MusicName", SqlDbType.NVarChar,100),
+					new SqlParameter("@PinYinName", SqlDbType.NVarChar,100),
+					new SqlParameter("@DefaultCode", SqlDbType.NVarChar,10),
+					new SqlParameter("@HostID", SqlDbType.Int,4),
+					new SqlParameter("@CodeType", SqlDbType.NVarChar,20),
+					new SqlParameter("@FileName", SqlDbType.NVarChar,200),
+					new SqlParameter("@SingerID", SqlDbType.Int,4),
+					new SqlParameter("@SpecialID", SqlDbType.Int,4),
+					new SqlParameter("@Language", SqlDbType.Int,4),
+					new SqlParameter("@PlayUrl", SqlDbType.NVarChar,500),
+					new SqlParameter("@LrcContent", SqlDbType.NText),
+					new SqlParameter("@TextContent", SqlDbType.NText),
+					new SqlParameter("@IsLocal", SqlDbType.Bit,1)};
+			parameters[0].Value = model.ID;
+			parameters[1].Value = model.MusicID;
+			parameters[2].Value = model.MusicName;
+			parameters[3].Value = model.PinYinName;
+			parameters[4].Value = model.DefaultCode;
+			parameters[5].Value = model.HostID;
+			parameters[6].Value = model.CodeType;
+			parameters[7].Value = model.FileName;
+			parameters[8].Value = model.SingerID;
+			parameters[9].Value = model.SpecialID;
+			parameters[10].Value = model.Language;
+			parameters[11].Value = model.PlayUrl;
+			parameters[12].Value = model.LrcContent;
+			parameters[13].Value = model.TextContent;
+			parameters[14].Value = model.IsLocal;
+
+			DbHelperSQL.ExecuteSql(strSql.ToString(),parameters);
+		}
+
+		/// <summary>
 		/// 根据歌曲ID得到一个对象实体
 		/// </summary>
 		public MyMusic.Model.Music GetModelByMusicID(int MusicID)

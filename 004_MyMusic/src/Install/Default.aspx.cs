@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using MyMusic.Model;
 using MyMusic.AppClass;
-using MyMusic.BLL;
 using MyMusic.DBUtility;
 using Common;
 
