@@ -31,7 +31,7 @@ namespace MyMusic.ManageMent.Music
             if (Request.QueryString["id"] != null)
             {
                 nID = Convert.ToInt32(Request.QueryString["id"].ToString());
-                txtConsumeID.Text = nID.ToString();
+                if (!IsPostBack) txtConsumeID.Text = nID.ToString();
             }
             if (!IsPostBack)
             {
