@@ -1,0 +1,172 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Web;
+using MyMusic.AppClass;
+using MyMusic.DBUtility;
+using Xunit;
+
+namespace MyMusic.Tests
+{
+    /// <summary>J29, J30 and the library rules the jobs rest on, through DbHelperSQL, DAL and BLL on the stand-in.</summary>
+    public class LibraryTests : IClassFixture<DbFixture>
+    {
+        readonly DbFixture db;
+        public LibraryTests(DbFixture db) { this.db = db; }
+
+        static int Sql(string sql, params object[] args)
+        {
+            return DbHelperSQL.ExecuteSql(sql, args.Select((a, i) => new SqlParameter("@p" + i, a)).ToArray());
+        }
+
+        static int AddSinger(int singerID, string name, int typeID)
+        {
+            return new DAL.Singer().Add(new Model.Singer { SingerID = singerID, SingerName = name, SingerTypeID = typeID, CreateDate = DateTime.Now });
+        }
+
+        [Fact]
+        public void BackUpDb_RestoreUndoesChangesMadeAfterBackup()
+        {
+            int id = new BLL.SingerType().Add(new Model.SingerType { SingerTypeID = 301, SingerTypeName = "Before backup" });
+            DAL.BackUpDb b = new DAL.BackUpDb();
+            string file = b.DoBackUp(db.Dir);
+            Assert.Equal("music_" + DateTime.Now.ToString("yyyy-MM-dd") + ".bak", file);
+            Sql("update SingerType set SingerTypeName=@p0 where ID=@p1", "After backup", id);
+            Assert.Equal("After backup", new BLL.SingerType().GetModel(id).SingerTypeName);
+
+            b.DoRest(db.Dir + "\\" + file);
+            Assert.Equal("Before backup", new BLL.SingerType().GetModel(id).SingerTypeName);
+        }
+
+        [Fact]
+        public void Base64Convert_RoundTripsText()
+        {
+            const string text = "MyMusic 我的音乐：周杰伦《七里香》";
+            string code = Base64Convert.Base64Encode(text);
+            Assert.NotEqual(text, code);
+            Assert.Equal(text, Base64Convert.Base64Decode(code));
+        }
+
+        [Fact]
+        public void BangListAndSingerTypeAdd_ReturnZeroForAnExistingName()
+        {
+            BLL.BangList charts = new BLL.BangList();
+            int chart = charts.Add(new Model.BangList { BangListID = 401, BangListName = "新歌榜", CreateDate = DateTime.Now });
+            Assert.True(chart > 0);
+            Assert.Equal(0, charts.Add(new Model.BangList { BangListID = 402, BangListName = "新歌榜", CreateDate = DateTime.Now }));
+            Assert.Single(charts.GetModelList("BangListName='新歌榜'"));
+
+            BLL.SingerType types = new BLL.SingerType();
+            Assert.True(types.Add(new Model.SingerType { SingerTypeID = 402, SingerTypeName = "港台男歌手" }) > 0);
+            Assert.Equal(0, types.Add(new Model.SingerType { SingerTypeID = 403, SingerTypeName = "港台男歌手" }));
+            Assert.Single(types.GetModelList("SingerTypeName='港台男歌手'"));
+        }
+
+        [Fact]
+        public void SpecialAdd_ReplacesAnUnsetIssuingDateAndKeepsASetOne()
+        {
+            BLL.Special bll = new BLL.Special();
+            int unset = bll.Add(new Model.Special { SpecialID = 501, SpecialName = "No date", CreateDate = DateTime.Now });
+            DateTime given = new DateTime(2004, 8, 3);
+            int set = bll.Add(new Model.Special { SpecialID = 502, SpecialName = "Dated", IssuingDate = given, CreateDate = DateTime.Now });
+            Assert.InRange(bll.GetModel(unset).IssuingDate, DateTime.Now.AddMinutes(-2), DateTime.Now.AddMinutes(2));
+            Assert.Equal(given, bll.GetModel(set).IssuingDate);
+        }
+
+        [Fact]
+        public void MusicForBangExists_MatchesChartAndSongTogether()
+        {
+            BLL.MusicForBang bll = new BLL.MusicForBang();
+            bll.Add(new Model.MusicForBang { BangListID = 61, MusicID = 610, CreateDate = DateTime.Now });
+            Assert.True(bll.Exists(61, 610));
+            Assert.False(bll.Exists(61, 611));
+            Assert.False(bll.Exists(62, 610));
+            Assert.False(bll.Exists(610, 61));
+        }
+
+        [Fact]
+        public void GetModelListByCache_KeepsEachListUnderItsKeyUntilExpiry()
+        {
+            AddSinger(701, "Cached singer", 70);
+            Sql("insert into Music(MusicID,MusicName,SingerID,Language,CreateDate) values (701,'Cached song',701,70,GETDATE())");
+            new BLL.Special().Add(new Model.Special { SpecialID = 701, SpecialName = "Cached album", SingerID = 701, Language = 70, CreateDate = DateTime.Now });
+            new BLL.BangList().Add(new Model.BangList { BangListID = 701, BangListName = "Cached chart", InTop = true, CreateDate = DateTime.Now });
+            new BLL.SingerType().Add(new Model.SingerType { SingerTypeID = 70, SingerTypeName = "Cached type", SortNum = 70 });
+
+            Func<IList>[] lists = {
+                () => new BLL.SingerType().GetModelListByCache(0, " SortNum=70 Order By SortNum"),
+                () => new BLL.BangList().GetModelListByCache(5, " BangListID=701 AND InTop=1"),
+                () => new BLL.Singer().GetModelListByCache(3, " SingerTypeID=70 Order By ShowNum Desc"),
+                () => new BLL.Special().GetModelListByCache(4, " a.Language=70 Order By a.ID Desc"),
+                () => new BLL.Music().GetModelListByCache(2, " Language=70 Order By ID Desc") };
+            string[] keys = {
+                "SingerTypeModelList-0SortNum=70OrderBySortNum", "BangListModel-5BangListID=701ANDInTop=1",
+                "SingerModelList-3SingerTypeID=70OrderByShowNumDesc", "SpecialModelList-4a.Language=70OrderBya.IDDesc",
+                "MusicModelList-2Language=70OrderByIDDesc" };
+            IList[] first = lists.Select(f => f()).ToArray();
+
+            // Rows added later are not seen while the entry lives: the same list comes back.
+            AddSinger(702, "Later singer", 70);
+            Sql("insert into Music(MusicID,MusicName,SingerID,Language,CreateDate) values (702,'Later song',702,70,GETDATE())");
+            new BLL.Special().Add(new Model.Special { SpecialID = 702, SpecialName = "Later album", SingerID = 702, Language = 70, CreateDate = DateTime.Now });
+            Sql("update BangList set InTop=0 where BangListID=701");
+            new BLL.SingerType().Add(new Model.SingerType { SingerTypeID = 71, SingerTypeName = "Later type", SortNum = 70 });
+            for (int i = 0; i < lists.Length; i++)
+            {
+                Assert.Equal(1, first[i].Count);
+                Assert.Same(first[i], HttpRuntime.Cache[keys[i]]);
+                Assert.Same(first[i], lists[i]());
+            }
+
+            // A filter or a top that differs asks the database again.
+            Assert.Equal(2, new BLL.Music().GetModelListByCache(0, "Language=70").Count);
+            Assert.Empty(new BLL.BangList().GetModelListByCache(6, " BangListID=701 AND InTop=1"));
+        }
+
+        [Fact]
+        public void MusicAndSpecialLists_FillTheirSingerBySingerID()
+        {
+            new BLL.SingerType().Add(new Model.SingerType { SingerTypeID = 80, SingerTypeName = "内地女歌手" });
+            AddSinger(801, "王菲", 80);
+            Sql("insert into Music(MusicID,MusicName,SingerID,SpecialID,CreateDate) values (801,'红豆',801,80,GETDATE())");
+            Sql("insert into Music(MusicID,MusicName,SingerID,SpecialID,CreateDate) values (802,'Unknown',0,80,GETDATE())");
+            new BLL.Special().Add(new Model.Special { SpecialID = 801, SpecialName = "唱游", SingerID = 801, Language = 80, CreateDate = DateTime.Now });
+
+            var songs = new BLL.Music().GetModelList(0, "SpecialID=80 Order By MusicID");
+            Assert.Equal("王菲", songs[0].Singer.SingerName);
+            Assert.Equal("内地女歌手", songs[0].Singer.SingerType.SingerTypeName);
+            Assert.Null(songs[1].Singer);
+            Assert.Equal("王菲", new BLL.Special().GetModelList(0, "a.Language=80").Single().Singer.SingerName);
+        }
+
+        [Fact]
+        public void PageView_ReturnsTheAskedPageInTheAskedOrder()
+        {
+            foreach (string name in new[] { "P1", "P2", "P3", "P4", "P5" })
+                AddSinger(900, name, 90);
+            int records, pages;
+            DataSet ds = Utility.function_PageView("Singer", "ID", 2, 2, "ID,SingerName,SingerTypeID", "ID DESC", " 1=1  AND SingerTypeID=90", out records, out pages);
+            Assert.Equal(new[] { "P3", "P2" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["SingerName"]));
+            Assert.Equal(5, records);
+            Assert.Equal(3, pages);
+            ds = Utility.function_PageView("Singer", "ID", 1, 2, "SingerName", "SingerName ASC", " 1=1  AND SingerTypeID=90", out records, out pages);
+            Assert.Equal(new[] { "P1", "P2" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["SingerName"]));
+        }
+
+        [Fact]
+        public void DalSinger_ExistsAndGetMaxId()
+        {
+            DAL.Singer dal = new DAL.Singer();
+            Sql("delete Singer");
+            Assert.Equal(1, dal.GetMaxId());
+            int id = AddSinger(1001, "张学友", 10);
+            Assert.Equal(id + 1, dal.GetMaxId());
+            Assert.True(dal.Exists(id));
+            Assert.False(dal.Exists(id + 1));
+            Assert.True(dal.Exists("张学友"));
+            Assert.False(dal.Exists("张学"));
+        }
+    }
+}
