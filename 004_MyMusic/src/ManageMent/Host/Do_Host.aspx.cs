@@ -42,7 +42,7 @@ namespace MyMusic.ManageMent.Host
             if (Request.QueryString["id"] != null)
             {
                 this.nID = System.Convert.ToInt32(Request.QueryString["id"].ToString());
-                this.txtConsumeID.Text = this.nID.ToString();
+                if (!IsPostBack) this.txtConsumeID.Text = this.nID.ToString();
             }
             if (!IsPostBack)
             {

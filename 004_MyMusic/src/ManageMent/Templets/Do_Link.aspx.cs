@@ -28,7 +28,7 @@ namespace MyMusic.ManageMent.Templets
             if (Request.QueryString["id"] != null)
             {
                 nID = System.Convert.ToInt32(Request.QueryString["id"].ToString());
-                txtConsumeID.Text = nID.ToString();
+                if (!IsPostBack) txtConsumeID.Text = nID.ToString();
             }
             if (!IsPostBack)
             {
