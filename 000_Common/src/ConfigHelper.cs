@@ -1,7 +1,6 @@
 using System;
-using System.IO;
-using System.Web;
-using System.Xml;
+using System.Configuration;
+using System.Web.Configuration;
 using MyMusic.DBUtility;
 
 namespace Common
@@ -35,32 +34,18 @@ namespace Common
         /// </summary>
         public static void SetWebConfigValue(string key, string value)
         {
-            string path = Path.Combine(HttpRuntime.AppDomainAppPath, "web.config");
-            XmlDocument doc = new XmlDocument();
-            doc.Load(path);
-            XmlNode appSettings = doc.SelectSingleNode("/configuration/appSettings");
-            if (appSettings == null)
+            // 经配置 API 保存：Mono 下保存不重启站点，本请求得以完成
+            Configuration config = WebConfigurationManager.OpenWebConfiguration("~");
+            if (config.AppSettings.Settings[key] == null)
             {
-                appSettings = doc.DocumentElement.AppendChild(doc.CreateElement("appSettings"));
+                config.AppSettings.Settings.Add(key, value);
             }
-            XmlElement element = null;
-            foreach (XmlNode node in appSettings.SelectNodes("add"))
+            else
             {
-                if (((XmlElement)node).GetAttribute("key") == key)
-                {
-                    element = (XmlElement)node;
-                    break;
-                }
+                config.AppSettings.Settings[key].Value = value;
             }
-            if (element == null)
-            {
-                element = doc.CreateElement("add");
-                element.SetAttribute("key", key);
-                appSettings.AppendChild(element);
-            }
-            element.SetAttribute("value", value);
-            doc.Save(path);
-            // web.config 重新加载之前，已加载的设置仍是旧值
+            config.Save(ConfigurationSaveMode.Modified);
+            // 已加载的设置仍是旧值，此后按新值读取
             PubConstant.SetAppSetting(key, value);
         }
     }

@@ -101,7 +101,8 @@ namespace MyMusic.Tests
                 res.GetResponseStream().CopyTo(ms);
                 Body = ms.ToArray();
                 Encoding enc = Encoding.UTF8;
-                try { if (!string.IsNullOrEmpty(res.CharacterSet)) enc = Encoding.GetEncoding(res.CharacterSet); } catch (ArgumentException) { }
+                Match cs = Regex.Match(ContentType ?? "", "charset=([^;]+)");
+                try { if (cs.Success) enc = Encoding.GetEncoding(cs.Groups[1].Value.Trim()); } catch (ArgumentException) { }
                 return Html = enc.GetString(Body);
             }
         }

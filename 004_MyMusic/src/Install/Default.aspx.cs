@@ -27,7 +27,7 @@ namespace MyMusic.Install
             }
 
             //已安装时不再执行安装步骤
-            string installLock = System.Configuration.ConfigurationManager.AppSettings["InstallLock"];
+            string installLock = ConfigHelper.GetConfigValue("InstallLock");
             if (nStep != 5 && installLock != null && installLock.ToLower() == "true")
             {
                 Response.Redirect("Default.aspx?step=5");
@@ -39,7 +39,7 @@ namespace MyMusic.Install
                 case 0:
                     {
                         //判断是否已安装
-                        if (System.Configuration.ConfigurationManager.AppSettings["InstallLock"].ToString().ToLower() == "true")
+                        if (ConfigHelper.GetConfigValue("InstallLock").ToLower() == "true")
                         {
                             Response.Redirect("Default.aspx?step=5");
                         }
