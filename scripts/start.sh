@@ -120,7 +120,7 @@ done
 echo "}" >>"$RUN_DIR/nginx/nginx.conf"
 start nginx nginx -c "$RUN_DIR/nginx/nginx.conf" -p "$RUN_DIR/nginx" -e "$RUN_DIR/logs/nginx-error.log"
 
-# Wait for the listeners; a stand-in that exits is reported, the sites still start.
+# Wait for the listeners.
 for i in $(seq 1 100); do
     ok=1
     for p in "$MYMUSIC_PORT" "$APPSERVER_PORT"; do listening "$p" || ok=0; done
@@ -131,7 +131,7 @@ done
 for name in nginx MyMusic AppServer; do
     kill -0 "$(cat "$RUN_DIR/pids/$name.pid")" 2>/dev/null || { echo "$name did not start: see $RUN_DIR/logs/$name.log" >&2; bash scripts/stop.sh; exit 1; }
 done
-listening "$SQL_PORT" || echo "warning: the SQL Server stand-in is not listening: see $RUN_DIR/logs/sqlserver.log" >&2
+listening "$SQL_PORT" || { echo "the SQL Server stand-in did not start: see $RUN_DIR/logs/sqlserver.log" >&2; bash scripts/stop.sh; exit 1; }
 echo "MyMusic:   http://127.0.0.1:$MYMUSIC_PORT/"
 echo "AppServer: http://127.0.0.1:$APPSERVER_PORT/"
 echo "SQL Server stand-in for the installer: server 127.0.0.1,$SQL_PORT  database $SQL_DATABASE  user $SQL_USER  password $SQL_PASSWORD"
