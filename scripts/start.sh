@@ -48,6 +48,12 @@ mkdir -p "$RUN_DIR/sqlserver" "$RUN_DIR/data" "$RUN_DIR/logs" "$RUN_DIR/pids" "$
 cp stubs/SqlServer/bin/Debug/SqlServer.exe* "$RUN_DIR/sqlserver/"
 cp stubs/SqlServer/bin/Debug/*.dll "$RUN_DIR/sqlserver/" 2>/dev/null || true
 
+# listening PORT: true when something accepts connections on 127.0.0.1:PORT.
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
+for p in "$MYMUSIC_PORT" "$APPSERVER_PORT" "$SQL_PORT"; do
+    listening "$p" && { echo "port $p is already in use: set MYMUSIC_PORT, APPSERVER_PORT or SQL_PORT" >&2; exit 1; }
+done
+
 # start NAME COMMAND...: runs it in its own session, output to logs/NAME.log, pid to pids/NAME.pid.
 start() {
     local name=$1
@@ -55,8 +61,6 @@ start() {
     setsid "$@" </dev/null >"$RUN_DIR/logs/$name.log" 2>&1 &
     echo $! >"$RUN_DIR/pids/$name.pid"
 }
-# listening PORT: true when something accepts connections on 127.0.0.1:PORT.
-listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
 start sqlserver mono "$RUN_DIR/sqlserver/SqlServer.exe" --port "$SQL_PORT" --db "$RUN_DIR/data/$SQL_DATABASE.db" \
     --database "$SQL_DATABASE" --user "$SQL_USER" --password "$SQL_PASSWORD" --schema "$SRC/004_MyMusic/src/App_Data/MyMusic.sql"
