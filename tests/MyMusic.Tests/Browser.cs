@@ -62,6 +62,7 @@ namespace MyMusic.Tests
         {
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(new Uri(BaseUrl, path));
             req.CookieContainer = Cookies;
+            if (Url != null) req.Referer = Url.ToString();   // as a browser does: the page the link or form was on
             req.AllowAutoRedirect = FollowRedirects;
             req.Timeout = req.ReadWriteTimeout = Timeout;
             if (fields != null)

@@ -82,9 +82,9 @@ namespace MyMusic.ManageMent
         private string GetADDispUrl()
         {
             if (Request.UrlReferrer != null)
-                return Request.UrlReferrer.AbsoluteUri.ToLower();
+                return Request.UrlReferrer.AbsoluteUri;
             else
-                return Request.Url.AbsoluteUri.ToLower();
+                return Request.Url.AbsoluteUri;
         }
     }
 }
