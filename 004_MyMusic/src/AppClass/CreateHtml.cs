@@ -8,7 +8,7 @@ using NVelocity.Context;
 namespace MyMusic.AppClass
 {
     /// <summary>
-    /// 用当前风格的模板生成静态页: /html/bang/{BangListID}.html, /html/singer/{SingerID}.html
+    /// 用当前风格的模板生成静态页: /html/bang/{BangListID}.html, /html/singer/{SingerID}.html, /html/special/{SpecialID}.html
     /// </summary>
     public class CreateHtml
     {
@@ -34,6 +34,18 @@ namespace MyMusic.AppClass
             IContext context = new VelocityContext();
             context.Put("Singer", model);
             Make(context, "singer.html", "/html/singer/" + nSingerID + ".html");
+        }
+
+        /// <summary>
+        /// 生成专辑页(模板 special.html)
+        /// </summary>
+        public void MakeSpecial(int nSpecialID)
+        {
+            MyMusic.Model.Special model = new MyMusic.BLL.Special().GetModelBySpecialID(nSpecialID);
+            if (model == null) return;
+            IContext context = new VelocityContext();
+            context.Put("Special", model);
+            Make(context, "special.html", "/html/special/" + nSpecialID + ".html");
         }
 
         private void Make(IContext context, string templet, string file)

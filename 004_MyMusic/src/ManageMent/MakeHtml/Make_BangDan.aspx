@@ -7,7 +7,8 @@
 </head>
 <body>
 <form id="form1" runat="server">
-    生成榜单页
+    <asp:Button ID="Button2" runat="server" Text="生成榜单页" OnClick="Button2_Click" />
+    <asp:Label ID="lbAdminName" runat="server"></asp:Label>
 </form>
 </body>
 </html>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -16,6 +17,18 @@ namespace MyMusic.ManageMent.MakeHtml
         protected void Page_Load(object sender, EventArgs e)
         {
 
+        }
+
+        //生成全部榜单页
+        protected void Button2_Click(object sender, EventArgs e)
+        {
+            CreateHtml ch = new CreateHtml();
+            List<MyMusic.Model.BangList> list = new MyMusic.BLL.BangList().GetModelList(" 1=1");
+            foreach (MyMusic.Model.BangList model in list)
+            {
+                ch.MakeBangList(model.BangListID.Value);
+            }
+            lbAdminName.Text = "已生成 " + list.Count + " 个榜单页";
         }
     }
 }

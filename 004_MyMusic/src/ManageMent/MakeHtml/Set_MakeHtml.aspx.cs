@@ -13,12 +13,9 @@ namespace MyMusic.ManageMent.MakeHtml
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            PageInit();
+            if (!IsPostBack) PageInit();
         }
 
-        /// <summary>
-        /// Runs on every load, postbacks included, so the list is rebound each time.
-        /// </summary>
         private void PageInit()
         {
             BLL.SingerType bll = new BLL.SingerType();
@@ -33,6 +30,23 @@ namespace MyMusic.ManageMent.MakeHtml
             // value "0" marks that no category is chosen.
             ListItem item = new ListItem("请选择歌手类型", "0");
             ddlSingerType.Items.Insert(0, item);
+        }
+
+        //生成歌手页
+        protected void Button2_Click(object sender, EventArgs e)
+        {
+            AppClass.PublicData data = new AppClass.PublicData();
+            AppClass.CreateHtml ch = new AppClass.CreateHtml();
+            int nCount = 0, RecordCount, PageCount = 1;
+            for (int i = 1; i <= PageCount; i++)
+            {
+                foreach (Model.Singer model in data.GetSingerList_Page(i, int.Parse(ddlSingerType.SelectedValue), out RecordCount, out PageCount, int.Parse(txtPageSize.Text), int.Parse(txtStartID.Text), int.Parse(txtEndID.Text)))
+                {
+                    ch.MakeSinger(model.SingerID.Value);
+                    nCount++;
+                }
+            }
+            lbAdminName.Text = "已生成 " + nCount + " 个歌手页";
         }
     }
 }
