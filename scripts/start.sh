@@ -37,8 +37,9 @@ deploy() {
     for d in "$@"; do
         tar -C "$SRC/$d" -cf - --exclude='*.cs' --exclude='*.csproj' --exclude=obj --exclude=bin $ex . | tar -C "$dest" -xf -
     done
-    # a new web.config names the ports of this run
-    [ -z "$ex" ] && [ -e "$dest/web.config" ] && sed -i "s#//127.0.0.1:8080#//127.0.0.1:$MYMUSIC_PORT#g; s#//127.0.0.1:8081#//127.0.0.1:$APPSERVER_PORT#g" "$dest/web.config"
+    # a new web.config names the ports of this run, and UPLOADPATH as the site's own UploadFile folder
+    # (absolute: Mono maps the code's backslashes in absolute paths only)
+    [ -z "$ex" ] && [ -e "$dest/web.config" ] && sed -i "s#//127.0.0.1:8080#//127.0.0.1:$MYMUSIC_PORT#g; s#//127.0.0.1:8081#//127.0.0.1:$APPSERVER_PORT#g; s#\"UPLOADPATH\" value=\"UploadFile\"#\"UPLOADPATH\" value=\"$dest/UploadFile\"#" "$dest/web.config"
     cp "$out"/*.dll "$dest/bin/"
     cp "$out"/*.pdb "$dest/bin/" 2>/dev/null || true
 }

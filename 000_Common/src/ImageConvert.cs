@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.IO;
 
 namespace Common
 {
@@ -20,7 +21,9 @@ namespace Common
         /// <param name="mode">"Cut"：按缩略图的宽高比从中间裁剪后缩放；其他：整图缩放</param>
         public static void MakeThumbnail(string originalImagePath, string thumbnailPath, int width, int height, string mode)
         {
-            using (Image originalImage = Image.FromFile(originalImagePath))
+            // 经由文件流读写：路径中的反斜杠由运行时映射，GDI+ 直接打开文件时不映射
+            using (FileStream source = File.OpenRead(originalImagePath))
+            using (Image originalImage = Image.FromStream(source))
             {
                 int x = 0;
                 int y = 0;
@@ -52,7 +55,10 @@ namespace Common
                         g.Clear(Color.White);
                         g.DrawImage(originalImage, new Rectangle(0, 0, width, height), new Rectangle(x, y, ow, oh), GraphicsUnit.Pixel);
                     }
-                    bitmap.Save(thumbnailPath, ImageFormat.Jpeg);
+                    using (FileStream target = File.Create(thumbnailPath))
+                    {
+                        bitmap.Save(target, ImageFormat.Jpeg);
+                    }
                 }
             }
         }
