@@ -72,21 +72,13 @@ namespace SqlServer
         {
             conn = new SqliteConnection("Data Source=" + DbPath);
             conn.Open();
-            NonQuery("CREATE TABLE IF NOT EXISTS __procs(name TEXT PRIMARY KEY COLLATE NOCASE, def TEXT)", null);
+            using (var cmd = new SqliteCommand("CREATE TABLE IF NOT EXISTS __procs(name TEXT PRIMARY KEY COLLATE NOCASE, def TEXT)", conn))
+                cmd.ExecuteNonQuery();
         }
 
         public void Close() { conn.Close(); conn.Dispose(); }
 
         public static string DateText(DateTime d) { return d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture); }
-
-        void NonQuery(string sql, string p)
-        {
-            using (var cmd = new SqliteCommand(sql, conn))
-            {
-                if (p != null) cmd.Parameters.AddWithValue("@p", p);
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         public void Batch(TdsSession s, string sql, TokenWriter w)
         {
@@ -201,21 +193,12 @@ namespace SqlServer
                 }
                 catch (IOException e) { throw new TdsError(3201, "Cannot open backup device '" + path + "'. " + e.Message); }
             }
-            else if ((m = Regex.Match(st, @"^SET\s+(@\w+)\s*=\s*(.*)$", I)).Success)
-                prms[m.Groups[1].Value] = Eval(text, m.Groups[2].Value, prms);
-            else if ((m = Regex.Match(st, @"^DECLARE\s+(.*)$", I)).Success)
-            {
-                foreach (Match d in Regex.Matches(m.Groups[1].Value, @"(@\w+)\s+\w+(?:\s*\([^)]*\))?(?:\s*=\s*([^,]+))?"))
-                    prms[d.Groups[1].Value] = d.Groups[2].Success ? Eval(text, d.Groups[2].Value, prms) : DBNull.Value;
-            }
             else if ((m = Regex.Match(st, @"^EXEC(?:UTE)?\s*\((.*)\)$", I)).Success)
             {
                 Exec(s, Convert.ToString(Eval(text, m.Groups[1].Value, prms)), new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), w, tok);
                 return;
             }
-            else if ((m = Regex.Match(st, @"^DROP\s+PROC(?:EDURE)?\s+(\S+)$", I)).Success)
-                NonQuery("DELETE FROM __procs WHERE name = @p", ProcName(m.Groups[1].Value));
-            else if (!Regex.IsMatch(st, @"^(SET|BEGIN|COMMIT|ROLLBACK)\b", I))
+            else if (!Regex.IsMatch(st, @"^SET\b", I))
             {
                 Sqlite(text.Restore(text.Translate(st, n => Lookup(prms, n))), prms, w, tok);
                 return;
@@ -283,8 +266,7 @@ namespace SqlServer
                 char t = decl.Contains("bigint") ? 'l' : decl.Contains("int") ? 'i' : decl == "bit" ? 'b'
                     : decl.Contains("date") || decl.Contains("time") ? 'd'
                     : Regex.IsMatch(decl, "float|real|double|decimal|numeric|money") ? 'f'
-                    : Regex.IsMatch(decl, "blob|binary|image") ? 'x'
-                    : Regex.IsMatch(decl, "text|max") ? 'S' : decl.Contains("char") ? 's' : '?';
+                    : decl.Contains("text") ? 'S' : decl.Contains("char") ? 's' : '?';
                 if (t == '?')
                 {
                     t = 's';
@@ -292,7 +274,7 @@ namespace SqlServer
                     {
                         var v = row[i];
                         if (v is DBNull) continue;
-                        t = v is long || v is int ? 'l' : v is double ? 'f' : v is byte[] ? 'x' : v is bool ? 'b' : v is DateTime ? 'd' : 's';
+                        t = v is long || v is int ? 'l' : v is double ? 'f' : v is bool ? 'b' : v is DateTime ? 'd' : 's';
                         break;
                     }
                 }
@@ -312,7 +294,6 @@ namespace SqlServer
                     case 'b': w.B(0x68); w.B(1); break;
                     case 'd': w.B(0x6F); w.B(8); break;
                     case 'f': w.B(0x6D); w.B(8); break;
-                    case 'x': w.B(0xA5); w.U16(0xFFFF); break;
                     default: w.B(0xE7); w.U16(types[i] == 'S' ? 0xFFFF : 8000); w.Bytes(TokenWriter.Collation); break;
                 }
                 w.BVarChar(r.GetName(i));
@@ -329,10 +310,10 @@ namespace SqlServer
         {
             bool isNull = v == null || v is DBNull;
             var inv = CultureInfo.InvariantCulture;
-            if (t == 'S' || t == 'x')
+            if (t == 'S')
             {
                 if (isNull) { w.Bytes(BitConverter.GetBytes(ulong.MaxValue)); return; }
-                byte[] data = t == 'x' ? (v as byte[] ?? System.Text.Encoding.UTF8.GetBytes(Convert.ToString(v, inv))) : System.Text.Encoding.Unicode.GetBytes(Text(v));
+                byte[] data = System.Text.Encoding.Unicode.GetBytes(Text(v));
                 w.Bytes(BitConverter.GetBytes((ulong)data.Length));
                 if (data.Length > 0) { w.I32(data.Length); w.Bytes(data); }
                 w.I32(0);
@@ -359,7 +340,6 @@ namespace SqlServer
         static string Text(object v)
         {
             if (v is DateTime) return DateText((DateTime)v);
-            if (v is byte[]) return Convert.ToBase64String((byte[])v);
             return Convert.ToString(v, CultureInfo.InvariantCulture);
         }
     }

@@ -38,9 +38,9 @@ namespace SqlServer
             Sized(0xAD, t => { t.B(1); t.Bytes(new byte[] { 0x74, 0, 0, 4 }); t.BVarChar("Microsoft SQL Server"); t.Bytes(new byte[] { 15, 0, 0x07, 0xD0 }); });
         }
 
-        public void Error(int number, byte cls, string msg, string proc = "")
+        public void Error(int number, byte cls, string msg)
         {
-            Sized(0xAA, t => { t.I32(number); t.B(1); t.B(cls); t.UsVarChar(msg); t.BVarChar("SqlServerStandIn"); t.BVarChar(proc); t.I32(1); });
+            Sized(0xAA, t => { t.I32(number); t.B(1); t.B(cls); t.UsVarChar(msg); t.BVarChar("SqlServerStandIn"); t.BVarChar(""); t.I32(1); });
         }
 
         public const int More = 0x01, Err = 0x02, Count = 0x10, Attn = 0x20;
@@ -208,20 +208,13 @@ namespace SqlServer
             else engine.Rpc(this, proc, null, prms, w);
         }
 
-        /// <summary>Reads TYPE_INFO and the value of one RPC parameter.</summary>
+        /// <summary>Reads TYPE_INFO and the value of one RPC parameter (the types MyMusic sends).</summary>
         static object ReadValue(byte[] m, ref int p)
         {
             byte t = m[p++];
             switch (t)
             {
-                case 0x30: return (long)m[p++];
-                case 0x34: p += 2; return (long)BitConverter.ToInt16(m, p - 2);
-                case 0x38: p += 4; return (long)BitConverter.ToInt32(m, p - 4);
-                case 0x7F: p += 8; return BitConverter.ToInt64(m, p - 8);
-                case 0x32: return (long)m[p++];
-                case 0x3E: p += 8; return BitConverter.ToDouble(m, p - 8);
-                case 0x3D: p += 8; return Dates(m, p - 8, 8);
-                case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:
+                case 0x26: case 0x68: case 0x6F:
                     {
                         p++; // max length
                         int len = m[p++];
@@ -229,27 +222,12 @@ namespace SqlServer
                         int at = p; p += len;
                         if (t == 0x26) return len == 1 ? m[at] : len == 2 ? BitConverter.ToInt16(m, at) : len == 4 ? BitConverter.ToInt32(m, at) : BitConverter.ToInt64(m, at);
                         if (t == 0x68) return (long)m[at];
-                        if (t == 0x6D) return len == 4 ? BitConverter.ToSingle(m, at) : BitConverter.ToDouble(m, at);
-                        if (t == 0x6F) return Dates(m, at, len);
-                        if (t == 0x24) return new Guid(Slice(m, at, 16)).ToString();
-                        long money = len == 4 ? BitConverter.ToInt32(m, at) : ((long)BitConverter.ToInt32(m, at) << 32) | BitConverter.ToUInt32(m, at + 4);
-                        return money / 10000.0;
+                        return Engine.DateText(Epoch.AddDays(BitConverter.ToInt32(m, at)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(m, at + 4) * 10 / 3.0)));
                     }
-                case 0x6A: case 0x6C:
-                    {
-                        p++; p++; int scale = m[p++];
-                        int len = m[p++];
-                        if (len == 0) return DBNull.Value;
-                        var mag = new byte[16]; Buffer.BlockCopy(m, p + 1, mag, 0, len - 1);
-                        var d = new decimal(BitConverter.ToInt32(mag, 0), BitConverter.ToInt32(mag, 4), BitConverter.ToInt32(mag, 8), m[p] == 0, (byte)scale);
-                        p += len;
-                        return (double)d;
-                    }
-                case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
+                case 0xE7: case 0xEF:
                     {
                         int max = BitConverter.ToUInt16(m, p); p += 2;
-                        bool text = t != 0xA5 && t != 0xAD, wide = t == 0xE7 || t == 0xEF;
-                        if (text) p += 5;
+                        p += 5;
                         byte[] data;
                         if (max == 0xFFFF)
                         {
@@ -266,17 +244,15 @@ namespace SqlServer
                             if (len == 0xFFFF) return DBNull.Value;
                             data = Slice(m, p, len); p += len;
                         }
-                        if (!text) return data;
-                        return wide ? Encoding.Unicode.GetString(data) : Encoding.Default.GetString(data);
+                        return Encoding.Unicode.GetString(data);
                     }
-                case 0x63: case 0x23: case 0x22:
+                case 0x63:
                     {
-                        p += 4;
-                        if (t != 0x22) p += 5;
+                        p += 9;
                         int len = BitConverter.ToInt32(m, p); p += 4;
                         if (len == -1) return DBNull.Value;
                         var data = Slice(m, p, len); p += len;
-                        return t == 0x63 ? Encoding.Unicode.GetString(data) : t == 0x23 ? (object)Encoding.Default.GetString(data) : data;
+                        return Encoding.Unicode.GetString(data);
                     }
                 default: throw new NotSupportedException("TDS parameter type 0x" + t.ToString("X2"));
             }
@@ -285,14 +261,6 @@ namespace SqlServer
         static byte[] Slice(byte[] m, int at, int len) { var r = new byte[len]; Buffer.BlockCopy(m, at, r, 0, len); return r; }
 
         static readonly DateTime Epoch = new DateTime(1900, 1, 1);
-
-        static object Dates(byte[] m, int at, int len)
-        {
-            DateTime d = len == 4
-                ? Epoch.AddDays(BitConverter.ToUInt16(m, at)).AddMinutes(BitConverter.ToUInt16(m, at + 2))
-                : Epoch.AddDays(BitConverter.ToInt32(m, at)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(m, at + 4) * 10 / 3.0));
-            return Engine.DateText(d);
-        }
 
         /// <summary>DATETIME as sent on the wire: days since 1900-01-01 and 1/300 s ticks.</summary>
         public static void WriteDate(TokenWriter w, DateTime d)

@@ -75,14 +75,9 @@ namespace SqlServer
         public string Translate(string st, Func<string, object> param)
         {
             st = Regex.Replace(st, @"\[([^\]]*)\]", "\"$1\"");
-            st = Regex.Replace(st, @"(""dbo""|\bdbo)\s*\.\s*", "", I);
-            st = Regex.Replace(st, @"@@IDENTITY|\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", I);
+            st = Regex.Replace(st, @"@@IDENTITY", "last_insert_rowid()", I);
             st = Regex.Replace(st, @"\bGETDATE\s*\(\s*\)", "(strftime('%Y-%m-%d %H:%M:%f','now','localtime'))", I);
-            st = Regex.Replace(st, @"\bISNULL\s*\(", "IFNULL(", I);
-            st = Regex.Replace(st, @"\bLEN\s*\(", "LENGTH(", I);
-            st = Regex.Replace(st, @"\bWITH\s*\(\s*NOLOCK\s*\)", "", I);
             st = Regex.Replace(st, @"^\s*DELETE\s+(?!FROM\b)", "DELETE FROM ", I);
-            st = Regex.Replace(st, @"^\s*INSERT\s+(?!INTO\b)", "INSERT INTO ", I);
             st = Regex.Replace(st, @"\bOFFSET\s+(.+?)\s+ROWS?\s+FETCH\s+(?:NEXT|FIRST)\s+(.+?)\s+ROWS?\s+ONLY", "LIMIT $2 OFFSET $1", I | RegexOptions.Singleline);
             st = Top(st);
             st = Concat(st, param);
@@ -90,13 +85,13 @@ namespace SqlServer
             return st;
         }
 
-        /// <summary>SELECT [DISTINCT] TOP n ... becomes ... LIMIT n at the end of the select's own parenthesis level.</summary>
+        /// <summary>SELECT TOP n ... becomes ... LIMIT n at the end of the select's own parenthesis level.</summary>
         static string Top(string st)
         {
-            var re = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s*(?:\(\s*([\w@]+)\s*\)|([\w@]+))\s+", I);
+            var re = new Regex(@"\bSELECT\s+TOP\s+([\w@]+)\s+", I);
             for (Match m = re.Match(st); m.Success; m = re.Match(st))
             {
-                string n = m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
+                string n = m.Groups[1].Value;
                 int depth = 0, end = m.Index + m.Length;
                 for (; end < st.Length; end++)
                 {
@@ -104,7 +99,7 @@ namespace SqlServer
                     else if (st[end] == ')' && --depth < 0) break;
                 }
                 st = st.Substring(0, end) + " LIMIT " + n + st.Substring(end);
-                st = st.Substring(0, m.Index) + "SELECT " + m.Groups[1].Value + st.Substring(m.Index + m.Length);
+                st = st.Substring(0, m.Index) + "SELECT " + st.Substring(m.Index + m.Length);
             }
             return st;
         }
@@ -136,13 +131,7 @@ namespace SqlServer
 
         static string CreateTable(string st)
         {
-            st = Regex.Replace(st, @"""(\w+)""(?=\s*(\(|NULL\b|NOT\b|IDENTITY\b|DEFAULT\b|PRIMARY\b|,|\)))", "$1", I);
-            st = Regex.Replace(st, @"""?\b(?:int|bigint)""?\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?(\s+NOT\s+NULL)?(\s+PRIMARY\s+KEY)?(\s+(NON)?CLUSTERED)?",
-                "INTEGER PRIMARY KEY AUTOINCREMENT", I);
-            if (st.IndexOf("AUTOINCREMENT", StringComparison.Ordinal) >= 0)
-                st = Regex.Replace(st, @",\s*(CONSTRAINT\s+\S+\s+)?PRIMARY\s+KEY\s*(NON)?(CLUSTERED)?\s*\([^)]*\)", "", I);
-            st = Regex.Replace(st, @"\b(?:CLUSTERED|NONCLUSTERED)\b|\b(TEXTIMAGE_)?ON\s+""PRIMARY""", "", I);
-            st = Regex.Replace(st, @"\b(n?varchar)\s*\(\s*max\s*\)", "ntext", I);
+            st = Regex.Replace(st, @"\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)\s+PRIMARY\s+KEY", "INTEGER PRIMARY KEY AUTOINCREMENT", I);
             return Regex.Replace(st, @"\b(n?varchar|n?char|n?text)\b(\s*\(\s*\d+\s*\))?", "$0 COLLATE NOCASE", I);
         }
     }

@@ -9,9 +9,6 @@ namespace MyMusic.DBUtility
     /// </summary>
     public abstract class DbHelperSQL
     {
-        public DbHelperSQL()
-        { }
-
         /// <summary>
         /// 得到字段的最大值加1，表中无数据时为1
         /// </summary>
