@@ -1,7 +1,6 @@
 // Stand-in for NVelocity's NVelocity.Template: parses and merges the Velocity syntax this project's
-// templates use: $ref, $!ref, ${ref}, properties and method calls with arguments, #set, #if/#elseif/
-// #else, #foreach (with $velocityCount), #end, ## and #* *# comments; in expressions strings,
-// numbers, true/false/null, [a..b] ranges, [a, b] lists, ! && || == != > < >= <= + - * / %.
+// templates use: $ref, $!ref, ${ref}, properties and method calls with arguments, #set, #if/#else,
+// #foreach (with $velocityCount), #end; in expressions 'strings', "strings", integers, && == != > < + -.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -65,20 +64,12 @@ namespace NVelocity
 
     internal class IfNode : Node
     {
-        public List<Expr> Conditions = new List<Expr>();
-        public List<List<Node>> Bodies = new List<List<Node>>();
-        public List<Node> Else;
+        public Expr Condition;
+        public List<Node> Body, Else;
         public override void Render(IContext ctx, TextWriter w)
         {
-            for (int i = 0; i < Conditions.Count; i++)
-            {
-                if (Ops.Truth(Conditions[i].Eval(ctx)))
-                {
-                    RenderAll(Bodies[i], ctx, w);
-                    return;
-                }
-            }
-            if (Else != null) RenderAll(Else, ctx, w);
+            if (Ops.Truth(Condition.Eval(ctx))) RenderAll(Body, ctx, w);
+            else if (Else != null) RenderAll(Else, ctx, w);
         }
     }
 
@@ -90,7 +81,6 @@ namespace NVelocity
         public override void Render(IContext ctx, TextWriter w)
         {
             object v = List.Eval(ctx);
-            if (v is IDictionary) v = ((IDictionary)v).Values;
             IEnumerable items = v as IEnumerable;
             if (items == null || v is string) return;
             object oldItem = ctx.Get(Name), oldCount = ctx.Get("velocityCount");
@@ -124,44 +114,8 @@ namespace NVelocity
     }
 
     /// <summary>
-    /// 双引号字符串中的 $ref 在求值时合并
+    /// && == != > < + -; 比较与加减只对整数有效,否则为 false 或 null
     /// </summary>
-    internal class Interpolated : Expr
-    {
-        public List<Node> Parts;
-        public override object Eval(IContext ctx)
-        {
-            StringWriter sw = new StringWriter();
-            Node.RenderAll(Parts, ctx, sw);
-            return sw.ToString();
-        }
-    }
-
-    internal class ListExpr : Expr
-    {
-        public List<Expr> Items = new List<Expr>();
-        public Expr From, To;
-        public override object Eval(IContext ctx)
-        {
-            ArrayList list = new ArrayList();
-            if (From != null)
-            {
-                object a = From.Eval(ctx), b = To.Eval(ctx);
-                if (!Ops.IsNum(a) || !Ops.IsNum(b)) return null;
-                int i = Convert.ToInt32(a), j = Convert.ToInt32(b), step = i <= j ? 1 : -1;
-                for (; i != j + step; i += step) list.Add(i);
-            }
-            foreach (Expr e in Items) list.Add(e.Eval(ctx));
-            return list;
-        }
-    }
-
-    internal class Unary : Expr
-    {
-        public Expr Operand;
-        public override object Eval(IContext ctx) { return !Ops.Truth(Operand.Eval(ctx)); }
-    }
-
     internal class Binary : Expr
     {
         public string Op;
@@ -170,17 +124,16 @@ namespace NVelocity
         {
             object a = Left.Eval(ctx);
             if (Op == "&&") return Ops.Truth(a) && Ops.Truth(Right.Eval(ctx));
-            if (Op == "||") return Ops.Truth(a) || Ops.Truth(Right.Eval(ctx));
             object b = Right.Eval(ctx);
+            if (Op == "==" || Op == "!=") return Ops.Equal(a, b) == (Op == "==");
+            if (!Ops.IsNum(a) || !Ops.IsNum(b)) return Op == ">" || Op == "<" ? (object)false : null;
+            long x = Convert.ToInt64(a), y = Convert.ToInt64(b);
             switch (Op)
             {
-                case "==": return Ops.Equal(a, b);
-                case "!=": return !Ops.Equal(a, b);
-                case ">": return a != null && b != null && Ops.Compare(a, b) > 0;
-                case "<": return a != null && b != null && Ops.Compare(a, b) < 0;
-                case ">=": return a != null && b != null && Ops.Compare(a, b) >= 0;
-                case "<=": return a != null && b != null && Ops.Compare(a, b) <= 0;
-                default: return Ops.Arith(Op, a, b);
+                case ">": return x > y;
+                case "<": return x < y;
+                case "+": return (int)(x + y);
+                default: return (int)(x - y);
             }
         }
     }
@@ -203,16 +156,8 @@ namespace NVelocity
             foreach (Step s in Steps)
             {
                 if (v == null) return null;
-                if (s.Args == null)
-                {
-                    v = Ops.GetMember(v, s.Name);
-                }
-                else
-                {
-                    object[] args = new object[s.Args.Count];
-                    for (int i = 0; i < args.Length; i++) args[i] = s.Args[i].Eval(ctx);
-                    v = Ops.Call(v, s.Name, args);
-                }
+                if (s.Args == null) v = Ops.GetProperty(v, s.Name);
+                else v = Ops.Call(v, s.Name, s.Args.ConvertAll(a => a.Eval(ctx)).ToArray());
             }
             return v;
         }
@@ -229,79 +174,31 @@ namespace NVelocity
 
         public static bool IsNum(object v)
         {
-            return v is int || v is long || v is short || v is byte || v is sbyte || v is uint || v is ulong
-                || v is ushort || v is double || v is float || v is decimal;
-        }
-
-        private static bool IsIntegral(object v)
-        {
-            return IsNum(v) && !(v is double || v is float || v is decimal);
+            return v is int || v is long || v is short || v is byte;
         }
 
         public static bool Equal(object a, object b)
         {
-            if (a == null || b == null) return a == null && b == null;
-            if (IsNum(a) && IsNum(b)) return Convert.ToDouble(a) == Convert.ToDouble(b);
-            if (a.GetType() != b.GetType()) return Convert.ToString(a) == Convert.ToString(b);
-            return a.Equals(b);
-        }
-
-        public static int Compare(object a, object b)
-        {
-            if (IsNum(a) && IsNum(b)) return Convert.ToDouble(a).CompareTo(Convert.ToDouble(b));
-            if (a.GetType() == b.GetType() && a is IComparable) return ((IComparable)a).CompareTo(b);
-            return string.CompareOrdinal(Convert.ToString(a), Convert.ToString(b));
-        }
-
-        public static object Arith(string op, object a, object b)
-        {
-            if (op == "+" && (a is string || b is string)) return Convert.ToString(a) + Convert.ToString(b);
-            if (!IsNum(a) || !IsNum(b)) return null;
-            if (IsIntegral(a) && IsIntegral(b))
-            {
-                long x = Convert.ToInt64(a), y = Convert.ToInt64(b), r;
-                if ((op == "/" || op == "%") && y == 0) return null;
-                switch (op)
-                {
-                    case "+": r = x + y; break;
-                    case "-": r = x - y; break;
-                    case "*": r = x * y; break;
-                    case "/": r = x / y; break;
-                    default: r = x % y; break;
-                }
-                return r >= int.MinValue && r <= int.MaxValue ? (object)(int)r : r;
-            }
-            double d = Convert.ToDouble(a), e = Convert.ToDouble(b);
-            switch (op)
-            {
-                case "+": return d + e;
-                case "-": return d - e;
-                case "*": return d * e;
-                case "/": return d / e;
-                default: return d % e;
-            }
+            if (a == null || b == null) return a == b;
+            if (IsNum(a) && IsNum(b)) return Convert.ToInt64(a) == Convert.ToInt64(b);
+            return a.GetType() == b.GetType() ? a.Equals(b) : Convert.ToString(a) == Convert.ToString(b);
         }
 
         /// <summary>
-        /// $obj.Name: 属性、字段或 IDictionary 的键(不分大小写)
+        /// $obj.Name: 公共实例属性(不分大小写)
         /// </summary>
-        public static object GetMember(object o, string name)
+        public static object GetProperty(object o, string name)
         {
-            Type t = o.GetType();
-            foreach (PropertyInfo p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            foreach (PropertyInfo p in o.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0)
                     return p.GetValue(o, null);
             }
-            FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-            if (f != null) return f.GetValue(o);
-            IDictionary d = o as IDictionary;
-            if (d != null) return d.Contains(name) ? d[name] : null;
             return null;
         }
 
         /// <summary>
-        /// $obj.Method(args): 按名称与参数个数选重载,参数按需转换; get(key) 取 IDictionary/IList 的项
+        /// $obj.Method(args): 按名称与参数个数选重载,先找类型相符的,再找参数可转换的
         /// </summary>
         public static object Call(object o, string name, object[] args)
         {
@@ -327,15 +224,6 @@ namespace NVelocity
                     }
                 }
             }
-            if (name.Equals("get", StringComparison.OrdinalIgnoreCase) && args.Length == 1)
-            {
-                if (o is IDictionary) return ((IDictionary)o).Contains(args[0]) ? ((IDictionary)o)[args[0]] : null;
-                if (o is IList && IsNum(args[0]))
-                {
-                    int i = Convert.ToInt32(args[0]);
-                    return i >= 0 && i < ((IList)o).Count ? ((IList)o)[i] : null;
-                }
-            }
             return null;
         }
 
@@ -351,9 +239,7 @@ namespace NVelocity
                 r = Convert.ChangeType(a, u, CultureInfo.InvariantCulture);
                 return true;
             }
-            catch (FormatException) { return false; }
-            catch (InvalidCastException) { return false; }
-            catch (OverflowException) { return false; }
+            catch (Exception) { return false; }
         }
     }
     #endregion
@@ -363,7 +249,6 @@ namespace NVelocity
     {
         private readonly string s;
         private int p;
-        private Expr elseIf;   // 刚读到的 #elseif 的条件
 
         public Parser(string text)
         {
@@ -380,14 +265,8 @@ namespace NVelocity
 
         private Exception Error(string message)
         {
-            int line = 1;
-            for (int i = 0; i < p && i < s.Length; i++) if (s[i] == '\n') line++;
+            int line = s.Substring(0, Math.Min(p, s.Length)).Split('\n').Length;
             return new Exception("Template error at line " + line + ": " + message);
-        }
-
-        private bool At(string t)
-        {
-            return string.CompareOrdinal(s, p, t, 0, t.Length) == 0;
         }
 
         private static bool IdStart(char c) { return char.IsLetter(c) || c == '_'; }
@@ -405,15 +284,21 @@ namespace NVelocity
             while (p < s.Length && char.IsWhiteSpace(s[p])) p++;
         }
 
-        private void Expect(string t)
+        private bool Next(string t)
         {
             Ws();
-            if (!At(t)) throw Error("'" + t + "' expected");
+            if (string.CompareOrdinal(s, p, t, 0, t.Length) != 0) return false;
             p += t.Length;
+            return true;
+        }
+
+        private void Expect(string t)
+        {
+            if (!Next(t)) throw Error("'" + t + "' expected");
         }
 
         /// <summary>
-        /// 读到 #end、#else、#elseif 或文本结尾; stop 告知是哪一个(结尾为 null)
+        /// 读到 #end、#else 或文本结尾; stop 告知是哪一个(结尾为 null)
         /// </summary>
         private List<Node> ParseBlock(out string stop)
         {
@@ -422,18 +307,6 @@ namespace NVelocity
             stop = null;
             while (p < s.Length)
             {
-                if (At("##"))
-                {
-                    int e = s.IndexOf('\n', p);
-                    p = e < 0 ? s.Length : e + 1;
-                    continue;
-                }
-                if (At("#*"))
-                {
-                    int e = s.IndexOf("*#", p + 2, StringComparison.Ordinal);
-                    p = e < 0 ? s.Length : e + 2;
-                    continue;
-                }
                 if (s[p] == '#')
                 {
                     int d = p;
@@ -442,28 +315,29 @@ namespace NVelocity
                     {
                         string name = null;
                         Expr header = null;
-                        if (word == "if" || word == "elseif") header = ParenExpr();
-                        else if (word == "foreach" || word == "set")
+                        if (word == "if" || word == "foreach" || word == "set")
                         {
                             Expect("(");
-                            name = VarName();
-                            Expect(word == "set" ? "=" : "in");
+                            if (word != "if")
+                            {
+                                Expect("$");
+                                name = Ident();
+                                if (name.Length == 0) throw Error("variable name expected");
+                                Expect(word == "set" ? "=" : "in");
+                            }
                             header = ParseExpr();
                             Expect(")");
                         }
                         // 独占一行的指令不输出该行的空白与换行
-                        if (LineStart(d) && EatRestOfLine())
+                        if (OwnLine(d))
                             while (text.Length > 0 && (text[text.Length - 1] == ' ' || text[text.Length - 1] == '\t')) text.Length--;
                         Flush(list, text);
-                        if (word == "end" || word == "else" || word == "elseif")
+                        if (word == "end" || word == "else")
                         {
                             stop = word;
-                            elseIf = header;
                             return list;
                         }
-                        if (word == "set") list.Add(new SetNode { Name = name, Value = header });
-                        else if (word == "if") list.Add(ParseIf(header));
-                        else list.Add(ParseForeach(name, header));
+                        list.Add(word == "set" ? new SetNode { Name = name, Value = header } : ParseBody(word, name, header));
                         continue;
                     }
                 }
@@ -491,78 +365,49 @@ namespace NVelocity
         }
 
         /// <summary>
-        /// #name 或 #{name}; 不是指令时返回 null 并不移动位置
+        /// #name; 不是指令时返回 null 并不移动位置
         /// </summary>
         private string Directive()
         {
             int start = p++;
-            bool braced = p < s.Length && s[p] == '{';
-            if (braced) p++;
             string word = Ident();
-            if (braced && !(p < s.Length && s[p++] == '}')) word = "";
             switch (word)
             {
-                case "set": case "if": case "elseif": case "else": case "end": case "foreach":
+                case "set": case "if": case "else": case "end": case "foreach":
                     return word;
             }
             p = start;
             return null;
         }
 
-        private bool LineStart(int d)
+        /// <summary>
+        /// 从 d 起的指令独占一行时跳过该行余下的空白与换行
+        /// </summary>
+        private bool OwnLine(int d)
         {
             while (d > 0 && (s[d - 1] == ' ' || s[d - 1] == '\t')) d--;
-            return d == 0 || s[d - 1] == '\n';
-        }
-
-        private bool EatRestOfLine()
-        {
             int e = p;
             while (e < s.Length && (s[e] == ' ' || s[e] == '\t' || s[e] == '\r')) e++;
-            if (e < s.Length && s[e] != '\n') return false;
+            if ((d > 0 && s[d - 1] != '\n') || (e < s.Length && s[e] != '\n')) return false;
             p = e < s.Length ? e + 1 : e;
             return true;
         }
 
-        private Expr ParenExpr()
-        {
-            Expect("(");
-            Expr e = ParseExpr();
-            Expect(")");
-            return e;
-        }
-
-        private Node ParseIf(Expr cond)
-        {
-            IfNode n = new IfNode();
-            while (true)
-            {
-                string stop;
-                n.Conditions.Add(cond);
-                n.Bodies.Add(ParseBlock(out stop));
-                if (stop == "elseif")
-                {
-                    cond = elseIf;
-                    continue;
-                }
-                if (stop == "else") n.Else = ParseBlock(out stop);
-                if (stop != "end") throw Error("#end expected");
-                return n;
-            }
-        }
-
-        private string VarName()
-        {
-            Expect("$");
-            string name = Ident();
-            if (name.Length == 0) throw Error("variable name expected");
-            return name;
-        }
-
-        private Node ParseForeach(string name, Expr list)
+        /// <summary>
+        /// #if 或 #foreach 的内容(与 #else 之后的部分),到 #end 为止
+        /// </summary>
+        private Node ParseBody(string word, string name, Expr header)
         {
             string stop;
-            ForeachNode n = new ForeachNode { Name = name, List = list, Body = ParseBlock(out stop) };
+            List<Node> body = ParseBlock(out stop);
+            Node n;
+            if (word == "foreach") n = new ForeachNode { Name = name, List = header, Body = body };
+            else
+            {
+                IfNode f = new IfNode { Condition = header, Body = body };
+                if (stop == "else") f.Else = ParseBlock(out stop);
+                n = f;
+            }
             if (stop != "end") throw Error("#end expected");
             return n;
         }
@@ -587,9 +432,7 @@ namespace NVelocity
                 {
                     p++;
                     step.Args = new List<Expr>();
-                    Ws();
-                    if (p < s.Length && s[p] == ')') p++;
-                    else
+                    if (!Next(")"))
                     {
                         do step.Args.Add(ParseExpr()); while (Next(","));
                         Expect(")");
@@ -606,66 +449,19 @@ namespace NVelocity
             return r;
         }
 
-        private bool Next(string t)
-        {
-            Ws();
-            if (!At(t)) return false;
-            p += t.Length;
-            return true;
-        }
+        private static readonly string[][] Levels = { new[] { "&&" }, new[] { "==", "!=", ">", "<" }, new[] { "+", "-" } };
 
-        private Expr ParseExpr()
+        /// <summary>
+        /// 左结合的二元运算; Levels 中越靠后的结合越紧
+        /// </summary>
+        private Expr ParseExpr(int level = 0)
         {
-            Expr l = ParseAnd();
-            while (Next("||")) l = new Binary { Op = "||", Left = l, Right = ParseAnd() };
+            if (level == Levels.Length) return ParsePrimary();
+            Expr l = ParseExpr(level + 1);
+            string op;
+            while ((op = Array.Find(Levels[level], Next)) != null)
+                l = new Binary { Op = op, Left = l, Right = ParseExpr(level + 1) };
             return l;
-        }
-
-        private Expr ParseAnd()
-        {
-            Expr l = ParseCompare();
-            while (Next("&&")) l = new Binary { Op = "&&", Left = l, Right = ParseCompare() };
-            return l;
-        }
-
-        private Expr ParseCompare()
-        {
-            Expr l = ParseAdd();
-            foreach (string op in new string[] { "==", "!=", ">=", "<=", ">", "<" })
-            {
-                if (Next(op)) return new Binary { Op = op, Left = l, Right = ParseAdd() };
-            }
-            return l;
-        }
-
-        private Expr ParseAdd()
-        {
-            Expr l = ParseMul();
-            while (true)
-            {
-                if (Next("+")) l = new Binary { Op = "+", Left = l, Right = ParseMul() };
-                else if (Next("-")) l = new Binary { Op = "-", Left = l, Right = ParseMul() };
-                else return l;
-            }
-        }
-
-        private Expr ParseMul()
-        {
-            Expr l = ParseUnary();
-            while (true)
-            {
-                Ws();
-                if (p < s.Length && (s[p] == '*' || s[p] == '/' || s[p] == '%'))
-                    l = new Binary { Op = s[p++].ToString(), Left = l, Right = ParseUnary() };
-                else return l;
-            }
-        }
-
-        private Expr ParseUnary()
-        {
-            if (Next("!")) return new Unary { Operand = ParseUnary() };
-            if (Next("-")) return new Binary { Op = "-", Left = new Literal { Value = 0 }, Right = ParseUnary() };
-            return ParsePrimary();
         }
 
         private Expr ParsePrimary()
@@ -673,7 +469,6 @@ namespace NVelocity
             Ws();
             if (p >= s.Length) throw Error("expression expected");
             char c = s[p];
-            if (c == '(') return ParenExpr();
             if (c == '$')
             {
                 RefExpr r = TryRef();
@@ -686,45 +481,14 @@ namespace NVelocity
                 if (e < 0) throw Error("unterminated string");
                 string text = s.Substring(p + 1, e - p - 1);
                 p = e + 1;
-                if (c == '"' && (text.IndexOf('$') >= 0 || text.IndexOf('#') >= 0))
-                    return new Interpolated { Parts = new Parser(text).ParseAll() };
                 return new Literal { Value = text };
             }
             if (char.IsDigit(c))
             {
                 int start = p;
                 while (p < s.Length && char.IsDigit(s[p])) p++;
-                if (p + 1 < s.Length && s[p] == '.' && char.IsDigit(s[p + 1]))
-                {
-                    p++;
-                    while (p < s.Length && char.IsDigit(s[p])) p++;
-                    return new Literal { Value = double.Parse(s.Substring(start, p - start), CultureInfo.InvariantCulture) };
-                }
-                long v = long.Parse(s.Substring(start, p - start), CultureInfo.InvariantCulture);
-                return new Literal { Value = v <= int.MaxValue ? (object)(int)v : v };
+                return new Literal { Value = int.Parse(s.Substring(start, p - start), CultureInfo.InvariantCulture) };
             }
-            if (c == '[')
-            {
-                p++;
-                ListExpr list = new ListExpr();
-                if (Next("]")) return list;
-                Expr first = ParseExpr();
-                if (Next(".."))
-                {
-                    list.From = first;
-                    list.To = ParseExpr();
-                }
-                else
-                {
-                    list.Items.Add(first);
-                    while (Next(",")) list.Items.Add(ParseExpr());
-                }
-                Expect("]");
-                return list;
-            }
-            string word = Ident();
-            if (word == "true" || word == "false") return new Literal { Value = word == "true" };
-            if (word == "null") return new Literal { Value = null };
             throw Error("unexpected '" + c + "'");
         }
     }
