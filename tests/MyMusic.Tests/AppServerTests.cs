@@ -65,7 +65,8 @@ namespace MyMusic.Tests
         [Fact]
         public void J28_UploadServiceStoresThumbnailsRefusesOtherTypesAndDeletesOnlyInUploadFile()
         {
-            var up = new MyMusic.UploadService.UploadService { Url = site.AppServerUrl + "UploadService.asmx" };
+            MyMusic.DBUtility.PubConstant.SetAppSetting("WebReference.UploadService", site.AppServerUrl + "UploadService.asmx");
+            var up = new MyMusic.UploadService.UploadService();
             string path = "T" + g;
             foreach (var f in new[] { ImageFormat.Jpeg, ImageFormat.Gif })
             {

@@ -1,9 +1,9 @@
-using System.Configuration;
+using Common;
 
 namespace MyMusic.Properties
 {
     /// <summary>
-    /// 站点设置：上传服务地址取 appSettings 的 WebReference.UploadService，未配置时为本机 AppServer
+    /// 站点设置：上传服务地址取 appSettings 的 WebReference.UploadService
     /// </summary>
     internal sealed class Settings
     {
@@ -16,11 +16,7 @@ namespace MyMusic.Properties
 
         public string MyMusic_UploadService_UploadService
         {
-            get
-            {
-                string url = ConfigurationManager.AppSettings["WebReference.UploadService"];
-                return string.IsNullOrEmpty(url) ? "http://127.0.0.1:8081/UploadService.asmx" : url;
-            }
+            get { return ConfigHelper.GetConfigValue("WebReference.UploadService"); }
         }
     }
 }
