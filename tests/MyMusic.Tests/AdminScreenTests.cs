@@ -15,14 +15,6 @@ namespace MyMusic.Tests
         readonly string u = Guid.NewGuid().ToString("N").Substring(0, 8);
         public AdminScreenTests(SiteFixture site) { this.site = site; }
 
-        Browser Open(string screen)
-        {
-            Browser b = site.Admin();
-            Assert.EndsWith("Frame.html", b.Url.AbsolutePath);
-            Follow(b, Regex.Match(b.Html, "href=\"(" + Regex.Escape(screen) + ")\"").Groups[1].Value);
-            return b;
-        }
-
         static string Follow(Browser b, string link) { return b.Get(new Uri(b.Url, HttpUtility.HtmlDecode(link)).ToString()); }
 
         static string Row(string html, string text)
@@ -41,7 +33,7 @@ namespace MyMusic.Tests
         {
             string style = Path.Combine(site.RunDir, "MyMusic", "templets", "s" + u);
             Directory.CreateDirectory(style);
-            Browser b = Open("Admin_Config.aspx");
+            Browser b = site.Screen("Admin_Config.aspx");
             Directory.Delete(style);
             Assert.Contains(">default</option>", b.Html);
             Assert.Contains(">s" + u + "</option>", b.Html);
@@ -63,11 +55,10 @@ namespace MyMusic.Tests
         [Fact] // J12
         public void SystemInfo_ShowsCpuOfEachHostInUse()
         {
-            site.Install();
             int id = new Random().Next(100000, 900000);
             site.Exec("insert into Host (HostID,HostIP,Domain,IsUse) values (@p0,@p1,@p2,1)", id, "on" + u, site.AppServerUrl.TrimEnd('/'));
             site.Exec("insert into Host (HostID,HostIP,Domain,IsUse) values (@p0,@p1,@p2,0)", id + 1, "off" + u, site.AppServerUrl.TrimEnd('/'));
-            Browser b = Open("SystemInfo.aspx");
+            Browser b = site.Screen("SystemInfo.aspx");
             Assert.Contains("管理员：admin", b.Html);
             Assert.DoesNotContain("off" + u, b.Html);
             Match block = Regex.Match(b.Html, "主机 " + id + " \\(on" + u + "\\).*?id=\"cpu" + id + "\".*?x\\.open\\(\"GET\", \"([^\"]+)&t=", RegexOptions.Singleline);
@@ -79,14 +70,13 @@ namespace MyMusic.Tests
         [Fact] // J19
         public void Comments_ShowObjectNamesAndDelete()
         {
-            site.Install();
             int id = new Random().Next(100000, 900000);
             site.Exec("insert into Singer (SingerID,SingerName) values (@p0,@p1)", id, "singer" + u);
             site.Exec("insert into Special (SpecialID,SpecialName,SingerID) values (@p0,@p1,@p0)", id, "album" + u);
             site.Exec("insert into Music (MusicID,MusicName,SingerID,SpecialID) values (@p0,@p1,@p0,@p0)", id, "song" + u);
             for (int t = 1; t <= 3; t++)
                 site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,@p1,@p2)", "c" + u + "-" + t, id, t);
-            Browser b = Open("Comment/Admin_Comment.aspx");
+            Browser b = site.Screen("Comment/Admin_Comment.aspx");
             b.PostBack("btnSearch", "txtKW", "c" + u);
             Assert.Contains("kw=c" + u, b.Url.Query);
             string r1 = Row(b.Html, "c" + u + "-1"), r2 = Row(b.Html, "c" + u + "-2"), r3 = Row(b.Html, "c" + u + "-3");
@@ -104,7 +94,6 @@ namespace MyMusic.Tests
         [Fact] // paging and search of the admin lists (their shared code, on comments)
         public void AdminList_PagesSearchesAndKeepsPageInRange()
         {
-            site.Install();
             for (int i = 0; i < 19; i++)
                 site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,0,0)", "p" + u + "-" + i);
             Browser b = site.Admin();
@@ -127,7 +116,7 @@ namespace MyMusic.Tests
         [Fact] // J20
         public void Hosts_AddEditAnswerDomainDelete()
         {
-            Browser b = Open("Host/Admin_Host.aspx");
+            Browser b = site.Screen("Host/Admin_Host.aspx");
             Follow(b, Href(b.Html, "Do_Host.aspx?a=add"));
             int next = Count("select coalesce(max(HostID),0)+1 from Host");
             b.PostBack("Button2", "txtSubject", "h" + u, "txtDomain", "http://d" + u, "cbxIsUse", "on");
@@ -151,7 +140,7 @@ namespace MyMusic.Tests
         [Fact] // J21
         public void Links_AddEditDeleteShowOnHomePage()
         {
-            Browser b = Open("Templets/Admin_Link.aspx");
+            Browser b = site.Screen("Templets/Admin_Link.aspx");
             Follow(b, Href(b.Html, "Do_Link.aspx?a=add"));
             int next = Count("select coalesce(max(LinkID),0)+1 from SiteLink");
             b.PostBack("Button2", "txtSubject", "L" + u, "txtDomain", "http://l" + u);
@@ -175,7 +164,7 @@ namespace MyMusic.Tests
             byte[] orig = File.ReadAllBytes(file);
             try
             {
-                Browser b = Open("Templets/Admin_Templets.aspx");
+                Browser b = site.Screen("Templets/Admin_Templets.aspx");
                 Assert.Contains(">bang.html</a>", b.Html);
                 Follow(b, Href(b.Html, "b=index.html"));
                 string text = Browser.FormFields(b.Html)["txtContent"];
@@ -202,7 +191,7 @@ namespace MyMusic.Tests
         [Fact] // J23
         public void Managers_AddLoginEditDelete()
         {
-            Browser b = Open("User/Admin_Manager.aspx");
+            Browser b = site.Screen("User/Admin_Manager.aspx");
             Follow(b, Href(b.Html, "Do_Manager.aspx?a=add"));
             b.PostBack("Button2", "txtSubject", "m" + u, "txtPass", "p" + u);
             Assert.Contains("添加成功", b.Html);
@@ -225,7 +214,6 @@ namespace MyMusic.Tests
         [Fact] // a changed password is hashed again; an admin cannot delete itself
         public void Managers_NewPasswordHashedAndSelfDeleteRefused()
         {
-            site.Install();
             Browser b = site.Admin();
             b.Get("ManageMent/User/Do_Manager.aspx?a=add");
             b.PostBack("Button2", "txtSubject", "q" + u, "txtPass", "p" + u);

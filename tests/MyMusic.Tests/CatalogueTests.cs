@@ -15,14 +15,6 @@ namespace MyMusic.Tests
 
         static string U() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
 
-        /// <summary>Logs in and opens an admin screen through its Frame.html link.</summary>
-        Browser Screen(string link)
-        {
-            Browser b = site.Admin();
-            b.Get("ManageMent/Frame.html");
-            return Follow(b, link);
-        }
-
         /// <summary>Follows the link (href or the delete links' location='...') whose address ends with part.</summary>
         static Browser Follow(Browser b, string part)
         {
@@ -63,12 +55,12 @@ namespace MyMusic.Tests
         {
             string n = "T" + U();
             int next = Count("select coalesce(max(SingerTypeID),0)+1 from SingerType");
-            Browser b = Follow(Screen("Music/Admin_SingerType.aspx"), "Do_SingerType.aspx?a=add");
+            Browser b = Follow(site.Screen("Music/Admin_SingerType.aspx"), "Do_SingerType.aspx?a=add");
             b.PostBack("Button2", "txtSubject", n, "txtSortCode", "3");
             Assert.Contains("添加成功", b.Html);
             Assert.Equal(next, Count("select SingerTypeID from SingerType where SingerTypeName=@p0", n));
             int id = Row("SingerType", "SingerTypeID", next);
-            b = Screen("Music/Admin_SingerType.aspx");
+            b = site.Screen("Music/Admin_SingerType.aspx");
             b.PostBack("btnSearch", "txtKW", n);
             Assert.Contains("共 1 条", b.Html);
             Follow(b, "a=edit&id=" + id).PostBack("Button2", "txtSubject", n + "e");
@@ -90,14 +82,14 @@ namespace MyMusic.Tests
         {
             string n = "张" + U();
             int st = Type("S" + U());
-            Browser b = Follow(Screen("Music/Admin_Singer.aspx"), "Do_Singer.aspx?a=add");
+            Browser b = Follow(site.Screen("Music/Admin_Singer.aspx"), "Do_Singer.aspx?a=add");
             b.PostBack("Button2", "txtSubject", n, "ddlSingerType", st.ToString(), "txtRemark", "r");
             Assert.Contains("添加成功", b.Html);
             var r = site.Query("select * from Singer where SingerName=@p0", n).Rows[0];
             Assert.Equal("Z", r["DefaultCode"]);   // no initial chosen: taken from the name
             int s = (int)r["SingerID"], id = (int)r["ID"];
             Assert.Contains(n, Page("html/singer/" + s + ".html"));
-            b = Screen("Music/Admin_Singer.aspx");
+            b = site.Screen("Music/Admin_Singer.aspx");
             b.PostBack("btnSearch", "txtKW", n.Substring(1));
             Follow(b, "st=" + st + "&page=1");   // the row's category link
             Assert.Contains("共 1 条", b.Html);
@@ -115,7 +107,7 @@ namespace MyMusic.Tests
         {
             string n = "N" + U();
             Singer(n, Type("S" + U()));
-            Browser b = Follow(Screen("Music/Admin_Singer.aspx"), "Do_Singer.aspx?a=add");
+            Browser b = Follow(site.Screen("Music/Admin_Singer.aspx"), "Do_Singer.aspx?a=add");
             b.PostBack("Button2", "txtSubject", n);
             Assert.Contains("数据库中已存在此歌手", b.Html);
             Assert.Equal(1, Count("select count(1) from Singer where SingerName=@p0", n));
@@ -129,7 +121,7 @@ namespace MyMusic.Tests
         {
             string n = "P" + U();
             int id = Row("Singer", "SingerID", Singer(n, Type("S" + U())));
-            Browser b = Screen("Music/Admin_Singer.aspx");
+            Browser b = site.Screen("Music/Admin_Singer.aspx");
             b.PostBack("btnSearch", "txtKW", n);
             Follow(b, "a=edit&id=" + id).PostBackFile("btnUpload", "fu", "a.txt", Gif);
             Assert.Contains("只能上传", b.Html);
@@ -156,7 +148,7 @@ namespace MyMusic.Tests
         {
             string n = "A" + U();
             int st = Type("S" + U()), s = Singer("S" + U(), st), a1 = Album(n + "1", s, st), a2 = Album(n + "2", s, st), id = Row("Special", "SpecialID", a1);
-            Browser b = Screen("Music/Admin_Special.aspx");
+            Browser b = site.Screen("Music/Admin_Special.aspx");
             b.Get("ManageMent/Music/Admin_Special.aspx?page=1&stid=" + st);   // the category bar's link (the bar is cached)
             Assert.Contains("共 2 条", b.Html);
             Follow(b, "sid=" + s + "&page=1");
@@ -183,7 +175,7 @@ namespace MyMusic.Tests
             string n = "M" + U();
             int st = Type("S" + U()), s = Singer("S" + U(), st), sp = Album("A" + U(), s, st), bang = Chart("B" + U());
             int m1 = Song(n + "1", s, sp, st), m2 = Song(n + "2", s, sp, st), m3 = Song(n + "3", s, 0, st);
-            Browser b = Screen("Music/Admin_Music.aspx");
+            Browser b = site.Screen("Music/Admin_Music.aspx");
             b.Get("ManageMent/Music/Admin_Music.aspx?page=1&stid=" + st);   // the category bar's link (the bar is cached)
             Assert.Contains("共 3 条", b.Html);
             Follow(b, "spid=" + sp + "&page=1");
@@ -204,11 +196,12 @@ namespace MyMusic.Tests
             Assert.Equal(1, Count("select count(1) from Music where SingerID=@p0", s));
         }
 
-        [Fact] // J16 rule: a song already on the chart is not added twice
+        [Fact] // J16 rule: a song already on the chart is not added twice; one on another chart is
         public void SongAlreadyOnTheChartIsNotAddedTwice()
         {
             int st = Type("S" + U()), s = Singer("S" + U(), st), bang = Chart("B" + U()), m1 = Song("M" + U(), s, 0, st), m2 = Song("M" + U(), s, 0, st);
             Entry(m1, bang);
+            Entry(m2, Chart("B" + U()));
             Browser b = site.Admin();
             b.Get("ManageMent/Music/Admin_Music.aspx?page=1&sid=" + s);
             b.PostBack("ddlBangList", Tick(b.Html, m1), "on", Tick(b.Html, m2), "on", "ddlBangList", bang.ToString());
@@ -220,13 +213,13 @@ namespace MyMusic.Tests
         public void ChartsAreAddedEditedDeletedWithPagesAndSongs()
         {
             string n = "B" + U();
-            Browser b = Follow(Screen("Music/Admin_BangList.aspx"), "Do_BangList.aspx?a=add");
+            Browser b = Follow(site.Screen("Music/Admin_BangList.aspx"), "Do_BangList.aspx?a=add");
             b.PostBack("Button2", "txtSubject", n, "cbxIsInTop", "on");
             int bang = Count("select BangListID from BangList where BangListName=@p0", n), id = Row("BangList", "BangListID", bang);
             Assert.Contains(n, Page("html/bang/" + bang + ".html"));
             int st = Type("S" + U()), s = Singer("S" + U(), st), m1 = Song("M" + U(), s, 0, st), m2 = Song("M" + U(), s, 0, st);
             int e1 = Row("MusicForBang", "MfbID", Entry(m1, bang)), e2 = Row("MusicForBang", "MfbID", Entry(m2, bang));
-            b = Screen("Music/Admin_BangList.aspx");
+            b = site.Screen("Music/Admin_BangList.aspx");
             b.PostBack("btnSearch", "txtKW", n);
             Follow(b, "b=" + bang);
             Assert.Contains("共 2 条", b.Html);
@@ -250,15 +243,15 @@ namespace MyMusic.Tests
             string n = "H" + U();
             int st = Type("S" + U()), s = Singer(n + "s", st), sp = Album(n + "a", s, st), m = Song(n + "m", s, sp, st), bang = Chart(n + "b");
             Entry(m, bang);
-            Browser b = Screen("MakeHtml/Set_MakeHtml.aspx");
+            Browser b = site.Screen("MakeHtml/Set_MakeHtml.aspx");
             b.PostBack("Button2", "ddlSingerType", st.ToString());
             Assert.Contains("已生成 1 个歌手页", b.Html);
             Assert.Contains(n + "m", Page("html/singer/" + s + ".html"));
-            b = Screen("MakeHtml/Make_Special.aspx");
+            b = site.Screen("MakeHtml/Make_Special.aspx");
             b.PostBack("Button2", "txtStartID", sp.ToString(), "txtEndID", sp.ToString());
             Assert.Contains("已生成 1 个专辑页", b.Html);
             Assert.Contains(n + "m", Page("html/special/" + sp + ".html"));
-            b = Screen("MakeHtml/Make_BangDan.aspx");
+            b = site.Screen("MakeHtml/Make_BangDan.aspx");
             b.PostBack("Button2");
             Assert.Contains("已生成 " + Count("select count(1) from BangList") + " 个榜单页", b.Html);
             Assert.Contains(n + "m", Page("html/bang/" + bang + ".html"));
@@ -271,10 +264,10 @@ namespace MyMusic.Tests
             Singer("S" + U(), Type("S" + U()));
             int s3 = Singer("S" + U(), st);
             Singer("S" + U(), st);
-            Browser b = Screen("MakeHtml/Set_MakeHtml.aspx");
+            Browser b = site.Screen("MakeHtml/Set_MakeHtml.aspx");
             b.PostBack("Button2", "ddlSingerType", st.ToString(), "txtStartID", s3.ToString(), "txtEndID", s2.ToString(), "txtPageSize", "1");
             Assert.Contains("已生成 2 个歌手页", b.Html);
-            b = Screen("MakeHtml/Make_Special.aspx");
+            b = site.Screen("MakeHtml/Make_Special.aspx");
             int a1 = Album("A" + U(), s1, st), a2 = Album("A" + U(), s1, st), a3 = Album("A" + U(), s1, st);
             b.PostBack("Button2", "txtStartID", a3.ToString(), "txtEndID", a1.ToString(), "txtPageSize", "2");
             Assert.Contains("已生成 3 个专辑页", b.Html);

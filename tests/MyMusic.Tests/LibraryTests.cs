@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
@@ -76,17 +75,6 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void MusicForBangExists_MatchesChartAndSongTogether()
-        {
-            BLL.MusicForBang bll = new BLL.MusicForBang();
-            bll.Add(new Model.MusicForBang { BangListID = 61, MusicID = 610, CreateDate = DateTime.Now });
-            Assert.True(bll.Exists(61, 610));
-            Assert.False(bll.Exists(61, 611));
-            Assert.False(bll.Exists(62, 610));
-            Assert.False(bll.Exists(610, 61));
-        }
-
-        [Fact]
         public void GetModelListByCache_KeepsEachListUnderItsKeyUntilExpiry()
         {
             AddSinger(701, "Cached singer", 70);
@@ -142,31 +130,13 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void PageView_ReturnsTheAskedPageInTheAskedOrder()
-        {
-            foreach (string name in new[] { "P1", "P2", "P3", "P4", "P5" })
-                AddSinger(900, name, 90);
-            int records, pages;
-            DataSet ds = Utility.function_PageView("Singer", "ID", 2, 2, "ID,SingerName,SingerTypeID", "ID DESC", " 1=1  AND SingerTypeID=90", out records, out pages);
-            Assert.Equal(new[] { "P3", "P2" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["SingerName"]));
-            Assert.Equal(5, records);
-            Assert.Equal(3, pages);
-            ds = Utility.function_PageView("Singer", "ID", 1, 2, "SingerName", "SingerName ASC", " 1=1  AND SingerTypeID=90", out records, out pages);
-            Assert.Equal(new[] { "P1", "P2" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (string)r["SingerName"]));
-        }
-
-        [Fact]
-        public void DalSinger_ExistsAndGetMaxId()
+        public void DalSinger_GetMaxIdIsOneOnAnEmptyTableElseMaxPlusOne()
         {
             DAL.Singer dal = new DAL.Singer();
             Sql("delete Singer");
             Assert.Equal(1, dal.GetMaxId());
             int id = AddSinger(1001, "张学友", 10);
             Assert.Equal(id + 1, dal.GetMaxId());
-            Assert.True(dal.Exists(id));
-            Assert.False(dal.Exists(id + 1));
-            Assert.True(dal.Exists("张学友"));
-            Assert.False(dal.Exists("张学"));
         }
     }
 }

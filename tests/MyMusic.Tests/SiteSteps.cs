@@ -37,6 +37,16 @@ namespace MyMusic.Tests
             return b;
         }
 
+        /// <summary>An admin's browser on the screen that Frame.html links with an address ending in link.</summary>
+        public static Browser Screen(this SiteFixture site, string link)
+        {
+            Browser b = site.Admin();
+            Match m = Regex.Match(b.Html, "href=\"([^\"]*" + Regex.Escape(link) + ")\"");
+            Assert.True(m.Success, "no link " + link + " in " + b.Url);
+            b.Get(new System.Uri(b.Url, m.Groups[1].Value).ToString());
+            return b;
+        }
+
         /// <summary>Loads the login page's code image, then reads its code through a test-only handler in the run's copy of the site.</summary>
         public static string ReadCode(SiteFixture site, Browser b)
         {
