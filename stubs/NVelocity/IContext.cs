@@ -5,7 +5,6 @@ namespace NVelocity.Context
     {
         object Put(string key, object value);
         object Get(string key);
-        bool ContainsKey(object key);
         object Remove(object key);
     }
 }

@@ -21,11 +21,6 @@ namespace NVelocity
             return key != null && values.TryGetValue(key, out value) ? value : null;
         }
 
-        public bool ContainsKey(object key)
-        {
-            return key is string && values.ContainsKey((string)key);
-        }
-
         public object Remove(object key)
         {
             object old = Get(key as string);
