@@ -170,16 +170,13 @@ namespace SqlServer
             if ((m = Regex.Match(st, @"^USE\s+(\S+)$", I)).Success)
             {
                 string db = (string)Value(text, m.Groups[1].Value, prms);
-                if (!db.Equals("master", StringComparison.OrdinalIgnoreCase) && !db.Equals(DatabaseName, StringComparison.OrdinalIgnoreCase))
-                    throw new TdsError(911, "Database '" + db + "' does not exist. Make sure that the name is entered correctly.");
-                db = db.Equals("master", StringComparison.OrdinalIgnoreCase) ? "master" : DatabaseName;
+                db = db.Equals("master", StringComparison.OrdinalIgnoreCase) ? "master" : Served(db);
                 if (s != null) { w.EnvDatabase(db, s.Database); s.Database = db; }
             }
             else if ((m = Regex.Match(st, @"^(BACKUP|RESTORE)\s+DATABASE\s+(\S+)\s+(?:TO|FROM)\s+DISK\s*=\s*(\S+)", I)).Success)
             {
-                string db = (string)Value(text, m.Groups[2].Value, prms), path = ((string)Value(text, m.Groups[3].Value, prms)).Replace('\\', '/');
-                if (!db.Equals(DatabaseName, StringComparison.OrdinalIgnoreCase))
-                    throw new TdsError(911, "Database '" + db + "' does not exist. Make sure that the name is entered correctly.");
+                Served((string)Value(text, m.Groups[2].Value, prms));
+                string path = ((string)Value(text, m.Groups[3].Value, prms)).Replace('\\', '/');
                 try
                 {
                     if (m.Groups[1].Value.ToUpperInvariant() == "BACKUP") File.Copy(DbPath, path, true);
@@ -204,6 +201,14 @@ namespace SqlServer
                 return;
             }
             w.Done(tok, TokenWriter.More, 0, 0);
+        }
+
+        /// <summary>The served database's name when db names it, else SQL Server's error 911.</summary>
+        string Served(string db)
+        {
+            if (!db.Equals(DatabaseName, StringComparison.OrdinalIgnoreCase))
+                throw new TdsError(911, "Database '" + db + "' does not exist. Make sure that the name is entered correctly.");
+            return DatabaseName;
         }
 
         void CallProc(TdsSession s, string name, Dictionary<string, object> args, TokenWriter w)

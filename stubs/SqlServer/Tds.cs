@@ -228,7 +228,6 @@ namespace SqlServer
                     {
                         int max = BitConverter.ToUInt16(m, p); p += 2;
                         p += 5;
-                        byte[] data;
                         if (max == 0xFFFF)
                         {
                             ulong total = BitConverter.ToUInt64(m, p); p += 8;
@@ -236,29 +235,24 @@ namespace SqlServer
                             var ms = new MemoryStream();
                             for (int c; (c = BitConverter.ToInt32(m, p)) != 0; p += c) { p += 4; ms.Write(m, p, c); }
                             p += 4;
-                            data = ms.ToArray();
+                            return Encoding.Unicode.GetString(ms.ToArray());
                         }
-                        else
-                        {
-                            int len = BitConverter.ToUInt16(m, p); p += 2;
-                            if (len == 0xFFFF) return DBNull.Value;
-                            data = Slice(m, p, len); p += len;
-                        }
-                        return Encoding.Unicode.GetString(data);
+                        int len = BitConverter.ToUInt16(m, p); p += 2;
+                        if (len == 0xFFFF) return DBNull.Value;
+                        p += len;
+                        return Encoding.Unicode.GetString(m, p - len, len);
                     }
                 case 0x63:
                     {
                         p += 9;
                         int len = BitConverter.ToInt32(m, p); p += 4;
                         if (len == -1) return DBNull.Value;
-                        var data = Slice(m, p, len); p += len;
-                        return Encoding.Unicode.GetString(data);
+                        p += len;
+                        return Encoding.Unicode.GetString(m, p - len, len);
                     }
                 default: throw new NotSupportedException("TDS parameter type 0x" + t.ToString("X2"));
             }
         }
-
-        static byte[] Slice(byte[] m, int at, int len) { var r = new byte[len]; Buffer.BlockCopy(m, at, r, 0, len); return r; }
 
         static readonly DateTime Epoch = new DateTime(1900, 1, 1);
 
