@@ -125,7 +125,7 @@ namespace MyMusic.DBUtility
             }
         }
 
-        private static void PrepareCommand(SqlCommand cmd, SqlConnection conn, string cmdText, SqlParameter[] cmdParms)
+        private static void PrepareCommand(SqlCommand cmd, SqlConnection conn, string cmdText, IDataParameter[] cmdParms)
         {
             if (conn.State != ConnectionState.Open)
                 conn.Open();
@@ -157,37 +157,17 @@ namespace MyMusic.DBUtility
         {
             using (SqlConnection connection = new SqlConnection(PubConstant.ConnectionString))
             {
-                DataSet dataSet = new DataSet();
-                connection.Open();
-                SqlDataAdapter sqlDA = new SqlDataAdapter();
-                sqlDA.SelectCommand = BuildQueryCommand(connection, storedProcName, parameters);
-                sqlDA.Fill(dataSet, tableName);
-                sqlDA.SelectCommand.Parameters.Clear();
-                connection.Close();
-                return dataSet;
-            }
-        }
-
-        /// <summary>
-        /// 构建存储过程的 SqlCommand
-        /// </summary>
-        private static SqlCommand BuildQueryCommand(SqlConnection connection, string storedProcName, IDataParameter[] parameters)
-        {
-            SqlCommand command = new SqlCommand(storedProcName, connection);
-            command.CommandType = CommandType.StoredProcedure;
-            foreach (SqlParameter parameter in parameters)
-            {
-                if (parameter != null)
+                SqlCommand cmd = new SqlCommand();
+                PrepareCommand(cmd, connection, storedProcName, parameters);
+                cmd.CommandType = CommandType.StoredProcedure;
+                using (SqlDataAdapter da = new SqlDataAdapter(cmd))
                 {
-                    if ((parameter.Direction == ParameterDirection.InputOutput || parameter.Direction == ParameterDirection.Input) &&
-                        (parameter.Value == null))
-                    {
-                        parameter.Value = DBNull.Value;
-                    }
-                    command.Parameters.Add(parameter);
+                    DataSet ds = new DataSet();
+                    da.Fill(ds, tableName);
+                    cmd.Parameters.Clear();
+                    return ds;
                 }
             }
-            return command;
         }
     }
 }
