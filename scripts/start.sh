@@ -67,7 +67,9 @@ start sqlserver mono "$RUN_DIR/sqlserver/SqlServer.exe" --port "$SQL_PORT" --db 
     --database "$SQL_DATABASE" --user "$SQL_USER" --password "$SQL_PASSWORD" --schema "$SRC/004_MyMusic/src/App_Data/MyMusic.sql"
 for site in MyMusic AppServer; do
     rm -f "$RUN_DIR/$site.sock"
-    start "$site" fastcgi-mono-server4 "/applications=/:$RUN_DIR/$site/" "/socket=unix:$RUN_DIR/$site.sock"
+    # no file watchers: Mono restarts a site when its web.config changes, and a request that comes in
+    # during that restart is never answered; the sites rewrite their own web.config (installer, settings)
+    start "$site" env MONO_MANAGED_WATCHER=disabled fastcgi-mono-server4 "/applications=/:$RUN_DIR/$site/" "/socket=unix:$RUN_DIR/$site.sock"
 done
 
 # nginx: every request of a site goes to its Mono host (the ASP.NET pipeline serves static files too).
