@@ -34,7 +34,7 @@ namespace Common
         /// </summary>
         public static void SetWebConfigValue(string key, string value)
         {
-            // 经配置 API 保存：Mono 下保存不重启站点，本请求得以完成
+            // 经配置 API 保存（站点不因此重启：scripts/start.sh 关闭了 Mono 的文件监视）
             Configuration config = WebConfigurationManager.OpenWebConfiguration("~");
             if (config.AppSettings.Settings[key] == null)
             {
