@@ -40,6 +40,7 @@ namespace MyMusic.DAL
         {
             SqlConnection con = new SqlConnection(PubConstant.ConnectionString);
             SqlCommand cmd = new SqlCommand("use master;restore database @name from disk=@path WITH REPLACE ;", con);
+            SqlConnection.ClearPool(con);   //关闭连接池中的空闲连接，恢复需要独占数据库
             con.Open();
             cmd.Parameters.AddWithValue("@name", con.Database);
             cmd.Parameters.AddWithValue("@path", path);

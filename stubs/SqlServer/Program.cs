@@ -64,6 +64,8 @@ namespace SqlServer
     class Engine
     {
         public string DbPath, DatabaseName, User, Password;
+        /// <summary>The open client connections (RESTORE needs the database to itself, as on SQL Server).</summary>
+        public readonly List<TdsSession> Sessions = new List<TdsSession>();
         SqliteConnection conn;
         readonly object sync = new object();
         const RegexOptions I = RegexOptions.IgnoreCase | RegexOptions.Singleline;
@@ -183,6 +185,10 @@ namespace SqlServer
                     else
                     {
                         if (!File.Exists(path)) throw new FileNotFoundException("not found");
+                        lock (Sessions)
+                            foreach (var o in Sessions)
+                                if (o != s && string.Equals(o.Database, DatabaseName, StringComparison.OrdinalIgnoreCase) && !o.Closed)
+                                    throw new TdsError(3101, "Exclusive access could not be obtained because the database is in use.");
                         Close();
                         try { File.Copy(path, DbPath, true); }
                         finally { Open(); }

@@ -52,11 +52,15 @@ namespace SqlServer
     class TdsSession
     {
         readonly NetworkStream net;
+        readonly Socket socket;
         readonly Engine engine;
         public string Database;
         const int PacketSize = 4096;
 
-        public TdsSession(TcpClient client, Engine engine) { net = client.GetStream(); this.engine = engine; }
+        public TdsSession(TcpClient client, Engine engine) { net = client.GetStream(); socket = client.Client; this.engine = engine; }
+
+        /// <summary>True once the client has closed the connection (a pool cleared), even before Run sees it.</summary>
+        public bool Closed { get { return socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0; } }
 
         bool ReadFull(byte[] buf, int n)
         {
@@ -105,6 +109,7 @@ namespace SqlServer
 
         public void Run()
         {
+            lock (engine.Sessions) engine.Sessions.Add(this);
             try
             {
                 while (true)
@@ -128,7 +133,7 @@ namespace SqlServer
             }
             catch (IOException) { }
             catch (ObjectDisposedException) { }
-            finally { net.Close(); }
+            finally { lock (engine.Sessions) engine.Sessions.Remove(this); net.Close(); }
         }
 
         static byte[] PreLogin()

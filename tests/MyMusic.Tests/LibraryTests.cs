@@ -33,7 +33,8 @@ namespace MyMusic.Tests
             string file = b.DoBackUp(db.Dir);
             Assert.Equal("music_" + DateTime.Now.ToString("yyyy-MM-dd") + ".bak", file);
             Sql("update SingerType set SingerTypeName=@p0 where ID=@p1", "After backup", id);
-            Assert.Equal("After backup", new BLL.SingerType().GetModel(id).SingerTypeName);
+            using (SqlDataReader r = DbHelperSQL.ExecuteReader("select 1"))   // two requests at once: two connections stay in the pool
+                Assert.Equal("After backup", new BLL.SingerType().GetModel(id).SingerTypeName);
 
             b.DoRest(db.Dir + "\\" + file);
             Assert.Equal("Before backup", new BLL.SingerType().GetModel(id).SingerTypeName);
