@@ -253,10 +253,10 @@ namespace MyMusic.BLL
 		/// </summary>
 		public List<MyMusic.Model.BangList> GetModelListByCache(int nTop,string nWhere)
 		{
-			// The key is the prefix, then nTop, then the filter with its spaces removed. For
-			// example, 20 and "InTop = 1" give "BangListModel-20InTop=1". A null nWhere throws
-			// before the try.
-			string key = "BangListModel-" +nTop+ nWhere.Replace(" ","");
+			// The key is the prefix, then nTop, then the filter as given. For example, 20 and
+			// "InTop=1" give "BangListModelList-20InTop=1" (GetModelByCache's "BangListModel-" keys
+			// are apart). A null nWhere throws before the try.
+			string key = "BangListModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)
 			{

@@ -82,7 +82,7 @@ namespace MyMusic.BLL
 		/// </summary>
 		public List<MyMusic.Model.Music> GetModelListByCache(int nTop,string nWhere)
 		{
-			string key = "MusicModelList-" +nTop+ nWhere.Replace(" ","");
+			string key = "MusicModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)
 			{

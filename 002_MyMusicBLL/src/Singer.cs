@@ -155,7 +155,7 @@ namespace MyMusic.BLL
 		/// </summary>
 		public List<MyMusic.Model.Singer> GetModelListByCache(int nTop,string nWhere)
 		{
-			string key = "SingerModelList-" +nTop+ nWhere.Replace(" ","");
+			string key = "SingerModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)
 			{

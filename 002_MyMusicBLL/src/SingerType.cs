@@ -220,11 +220,9 @@ namespace MyMusic.BLL
 		/// </summary>
 		public List<MyMusic.Model.SingerType> GetModelListByCache(int nTop,string nWhere)
 		{
-			// Spaces are removed from the filter before it goes into the key. For example, nTop 10
-			// and "Name = 'a'" give "SingerTypeModelList-1010Name='a'"... more exactly
-			// "SingerTypeModelList-10Name='a'". Filters that differ only in spacing share one
-			// entry. Replace runs outside the try, so a null nWhere throws.
-			string key = "SingerTypeModelList-" +nTop+ nWhere.Replace(" ","");
+			// The filter goes into the key as given. For example, nTop 10 and "Name='a'" give
+			// "SingerTypeModelList-10Name='a'". A null nWhere throws here, before the try.
+			string key = "SingerTypeModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)
 			{

@@ -339,10 +339,10 @@ namespace MyMusic.BLL
         /// </summary>
         public List<MyMusic.Model.Special> GetModelListByCache(int nTop, string nWhere)
         {
-            // The key is "SpecialModelList-" followed by nTop and the filter without spaces. For
-            // example, 8 and "SingerID = 2" give "SpecialModelList-8SingerID=2". A null nWhere
+            // The key is "SpecialModelList-" followed by nTop and the filter as given. For
+            // example, 8 and "SingerID=2" give "SpecialModelList-8SingerID=2". A null nWhere
             // throws here, before the try.
-            string key = "SpecialModelList-" + nTop + nWhere.Replace(" ", "");
+            string key = "SpecialModelList-" + nTop + nWhere;
             object objModel = Common.DataCache.GetCache(key);
             if (objModel == null)
             {

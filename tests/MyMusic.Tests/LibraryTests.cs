@@ -81,7 +81,7 @@ namespace MyMusic.Tests
             AddSinger(701, "Cached singer", 70);
             Sql("insert into Music(MusicID,MusicName,SingerID,Language,CreateDate) values (701,'Cached song',701,70,GETDATE())");
             new BLL.Special().Add(new Model.Special { SpecialID = 701, SpecialName = "Cached album", SingerID = 701, Language = 70, CreateDate = DateTime.Now });
-            new BLL.BangList().Add(new Model.BangList { BangListID = 701, BangListName = "Cached chart", InTop = true, CreateDate = DateTime.Now });
+            int chart = new BLL.BangList().Add(new Model.BangList { BangListID = 701, BangListName = "Cached chart", InTop = true, CreateDate = DateTime.Now });
             new BLL.SingerType().Add(new Model.SingerType { SingerTypeID = 70, SingerTypeName = "Cached type", SortNum = 70 });
 
             Func<IList>[] lists = {
@@ -91,9 +91,9 @@ namespace MyMusic.Tests
                 () => new BLL.Special().GetModelListByCache(4, " a.Language=70 Order By a.ID Desc"),
                 () => new BLL.Music().GetModelListByCache(2, " Language=70 Order By ID Desc") };
             string[] keys = {
-                "SingerTypeModelList-0SortNum=70OrderBySortNum", "BangListModel-5BangListID=701ANDInTop=1",
-                "SingerModelList-3SingerTypeID=70OrderByShowNumDesc", "SpecialModelList-4a.Language=70OrderBya.IDDesc",
-                "MusicModelList-2Language=70OrderByIDDesc" };
+                "SingerTypeModelList-0 SortNum=70 Order By SortNum", "BangListModelList-5 BangListID=701 AND InTop=1",
+                "SingerModelList-3 SingerTypeID=70 Order By ShowNum Desc", "SpecialModelList-4 a.Language=70 Order By a.ID Desc",
+                "MusicModelList-2 Language=70 Order By ID Desc" };
             IList[] first = lists.Select(f => f()).ToArray();
 
             // Rows added later are not seen while the entry lives: the same list comes back.
@@ -112,6 +112,9 @@ namespace MyMusic.Tests
             // A filter or a top that differs asks the database again.
             Assert.Equal(2, new BLL.Music().GetModelListByCache(0, "Language=70").Count);
             Assert.Empty(new BLL.BangList().GetModelListByCache(6, " BangListID=701 AND InTop=1"));
+            // A chart cached by its ID and a list of as many charts keep apart.
+            Assert.Equal("Cached chart", new BLL.BangList().GetModelByCache(chart).BangListName);
+            Assert.NotEmpty(new BLL.BangList().GetModelListByCache(chart, ""));
         }
 
         [Fact]
