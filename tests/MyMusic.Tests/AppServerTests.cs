@@ -36,6 +36,7 @@ namespace MyMusic.Tests
             Assert.Matches("^&filename=\\d{16,18}$", html);
             DateTime t = DateTime.ParseExact(html.Substring(10, 14), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             Assert.InRange((DateTime.Now - t).TotalSeconds, -5, 60);
+            Assert.NotEqual(html, site.AppServer().Get("GetFileName.aspx"));   // a second client in the same second gets a name of its own
         }
 
         [Fact]
@@ -88,6 +89,16 @@ namespace MyMusic.Tests
             File.WriteAllText(outside, g);
             Assert.Equal("指定文件不存在。", up.Delete("..", "out" + g + ".txt"));
             Assert.True(File.Exists(outside));
+
+            // two photos in the same second get names of their own; an upper-case JPG gets its thumbnail; a png is kept as sent
+            Assert.NotEqual(up.Upload(Image(ImageFormat.Jpeg), "a.jpg", path), up.Upload(Image(ImageFormat.Jpeg), "b.jpg", path));
+            Browser p = site.AppServer();
+            p.Get(up.Upload(Image(ImageFormat.Jpeg), "PHOTO.JPG", path).Substring(1));
+            using (var img = new Bitmap(new MemoryStream(p.Body)))
+                Assert.Equal(new Size(230, 230), img.Size);
+            byte[] png = Image(ImageFormat.Png);
+            p.Get(up.Upload(png, "photo.png", path).Substring(1));
+            Assert.Equal(png, p.Body);
         }
 
         static byte[] Image(ImageFormat f)

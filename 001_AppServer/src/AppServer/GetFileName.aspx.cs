@@ -9,7 +9,7 @@ namespace AppServer
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            Response.Write("&filename=" + DateTime.Now.ToString("yyyyMMddHHmmssms"));
+            Response.Write("&filename=" + DateTime.Now.ToString("yyyyMMddHHmmssfff"));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace AppServer
             if (context.Request.Files.Count > 0)
             {
                 string folder = savepath + "\\" + truename.Substring(4,6);
-                if (!FolderChange(folder))
+                if (!IsInSavePath(folder + "\\" + truename) || !FolderChange(folder))
                 {
                     return;
                 }
@@ -39,7 +39,7 @@ namespace AppServer
                     {
 
                         string sFilename = objFile.FileName;
-                        string fileExtension = sFilename.Substring(sFilename.LastIndexOf("."));
+                        string fileExtension = Path.GetExtension(sFilename);
 
                         //验证扩展名是否为合法的扩展名
                         if (GetExt(fileExtension))
@@ -70,6 +70,13 @@ namespace AppServer
                 }
             }
             return Result;
+        }
+        /// <summary>
+        /// 判断路径是否位于上传目录之内
+        /// </summary>
+        bool IsInSavePath(string filePath)
+        {
+            return Path.GetFullPath(filePath).StartsWith(Path.GetFullPath(savepath + "\\"), StringComparison.OrdinalIgnoreCase);
         }
         /// <summary>
         /// 文件夹处理，如果不存在则创建，正常返回为true

@@ -40,11 +40,12 @@ namespace UploadFileWebService
                     //建立文件
                     CreateFile(sFilePath, fs);
                     //制作缩略图
-                    if (GetExt(fileName) == ".jpg" || GetExt(fileName) == ".gif")
+                    if (GetExt(fileName).ToLower() == ".jpg" || GetExt(fileName).ToLower() == ".gif")
                     {
                         Common.ImageConvert.MakeThumbnail(sFilePath, minFilePath, 230, 230, "Cut");
                         System.IO.File.Delete(sFilePath);
                     }
+                    else minFileName = sFileName;   //没有缩略图时返回原文件
                     //返回文件名
                     if (path != "")
                         return "/UploadFile/" + path + "/" + minFileName;
@@ -120,7 +121,7 @@ namespace UploadFileWebService
         /// <param name="fileName">文件原名</param>
         private string GetFileName(string fileName)
         {
-            return DateTime.Now.ToString("yyyyMMdd_HHmmssms") + GetExt(fileName);
+            return DateTime.Now.ToString("yyyyMMdd_HHmmssfff") + GetExt(fileName);
         }
 
         /// <summary>
@@ -130,16 +131,17 @@ namespace UploadFileWebService
         /// <returns>后缀名</returns>
         private string GetExt(string fileName)
         {
-            return fileName.Substring(fileName.LastIndexOf("."));
+            return Path.GetExtension(fileName);
         }
         /// <summary>
         /// 建立文件
         /// </summary>
         private void CreateFile(string FilePath, Byte[] Fs)
         {
-            FileStream NewFile = System.IO.File.Open(FilePath, FileMode.Create, FileAccess.Write);
-            NewFile.Write(Fs, 0, Fs.Length);
-            NewFile.Close();
+            using (FileStream NewFile = System.IO.File.Open(FilePath, FileMode.Create, FileAccess.Write))
+            {
+                NewFile.Write(Fs, 0, Fs.Length);
+            }
         }
         /// <summary>
         /// 检查扩展名合法性
