@@ -99,6 +99,7 @@ namespace MyMusic.Tests
             Browser b = site.Admin();
             b.Get("ManageMent/Comment/Admin_Comment.aspx?kw=p" + u);
             Assert.Contains("page=1", b.Url.Query);
+            Assert.Equal(18, Regex.Matches(b.Html, "p" + u + "-\\d+").Count);
             b.Get("ManageMent/Comment/Admin_Comment.aspx?page=1&kw=p" + u);
             Assert.Equal(18, Regex.Matches(b.Html, "p" + u + "-\\d+").Count);
             Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]*value=\"\\d\"").Count);
@@ -107,10 +108,15 @@ namespace MyMusic.Tests
             Assert.Equal("p" + u + "-0", Regex.Match(b.Html, "p" + u + "-\\d+").Value);
             b.Get("ManageMent/Comment/Admin_Comment.aspx?page=7&kw=p" + u);
             Assert.Contains("page=2", b.Url.Query);
+            Assert.Contains("kw=p" + u, b.Url.Query);
             b.PostBack("btnFrist");
             Assert.Contains("page=1", b.Url.Query);
             b.Get("ManageMent/Comment/Admin_Comment.aspx?page=1&kw=none" + u);
             Assert.Contains("暂时无数据", b.Html);
+            site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,0,0)", "q&" + u + "#1");
+            b.PostBack("btnSearch", "txtKW", "q&" + u + "#");
+            Assert.Equal("q&" + u + "#", Browser.FormFields(b.Html)["txtKW"]);
+            Assert.Contains("q&amp;" + u + "#1", b.Html);
         }
 
         [Fact] // J20
@@ -185,6 +191,8 @@ namespace MyMusic.Tests
                 b.Get("ManageMent/Templets/Do_Templets.aspx?a=x&b=" + HttpUtility.UrlEncode(path));
                 Assert.Contains("非法操作", b.Html);
                 Assert.Equal("", Browser.FormFields(b.Html)["txtContent"]);
+                b.PostBack("Button2", "txtContent", "x");
+                Assert.Contains("非法操作", b.Html);
             }
         }
 

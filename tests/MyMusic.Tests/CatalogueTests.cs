@@ -167,6 +167,11 @@ namespace MyMusic.Tests
             Assert.Equal(0, Count("select count(1) from Special where SpecialID=@p0", a2));
             Follow(b, "a=del&id=" + id);
             Assert.Equal(0, Count("select count(1) from Special where SingerID=@p0", s));
+            Add("Special", "SpecialID", "SpecialName", n + "x");   // no singer or language
+            Add("Special", "SpecialID", "SpecialName,SingerID", n + "y", 0);   // a singer that is gone
+            b.Get("ManageMent/Music/Admin_Special.aspx?page=1&kw=" + n);
+            Assert.Contains("共 2 条", b.Html);
+            Assert.Contains("无歌手", b.Html);
         }
 
         [Fact] // J16
@@ -194,6 +199,10 @@ namespace MyMusic.Tests
             b.Get("ManageMent/Music/Admin_Music.aspx?page=1&sid=" + s);
             Follow(b, "a=del&id=" + m1);
             Assert.Equal(1, Count("select count(1) from Music where SingerID=@p0", s));
+            Add("Music", "MusicID", "MusicName,SingerID", n + "4", 0);   // no album or language, a singer that is gone
+            b.Get("ManageMent/Music/Admin_Music.aspx?page=1&kw=" + n + "4");
+            Assert.Contains("共 1 条", b.Html);
+            Assert.Contains("无歌手", b.Html);
         }
 
         [Fact] // J16 rule: a song already on the chart is not added twice; one on another chart is

@@ -47,7 +47,7 @@ namespace MyMusic.ManageMent.Comment
                     #region 验证页码输入
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
                     #endregion
@@ -96,7 +96,7 @@ namespace MyMusic.ManageMent.Comment
                 else
                 {
                     string URL = Request.Url.AbsoluteUri;
-                    Response.Redirect(URL + "?page=1");
+                    Response.Redirect(SetQueryString(URL, "page", "1"));
                 }
             }
         }
@@ -317,13 +317,13 @@ namespace MyMusic.ManageMent.Comment
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string newQueryString = SetQueryString(Request.Url.AbsoluteUri, "kw", txtKW.Text);
+            string newQueryString = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(newQueryString);
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string newQueryString = SetQueryString(Request.Url.AbsoluteUri, "kw", txtKW.Text);
+            string newQueryString = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(newQueryString);
         }
 

@@ -64,7 +64,7 @@ namespace MyMusic.ManageMent.Music
                     // browser is sent to the last page. This drops kw.
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
                     for (int i = 0; i < PageCount; i++)
@@ -106,7 +106,7 @@ namespace MyMusic.ManageMent.Music
                 else
                 {
                     string url = Request.Url.AbsoluteUri;
-                    Response.Redirect(url + "?page=1"); //指定包含使用的一级页数，可以修改为你需要默认的路径跳转页 
+                    Response.Redirect(SetQueryString(url, "page", "1")); //指定包含使用的一级页数，可以修改为你需要默认的路径跳转页 
 
                 }
             }
@@ -297,13 +297,13 @@ namespace MyMusic.ManageMent.Music
         /// </summary>
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
         }
 

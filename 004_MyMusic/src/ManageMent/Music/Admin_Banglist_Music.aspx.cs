@@ -74,7 +74,7 @@ namespace MyMusic.ManageMent.Music
 
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + this.PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", this.PageCount.ToString()));
                         Response.End();
                     }
 
@@ -121,7 +121,7 @@ namespace MyMusic.ManageMent.Music
                 {
                     ///没有值
                     String url = Request.Url.AbsoluteUri;
-                    Response.Redirect(url + "?page=1");
+                    Response.Redirect(SetQueryString(url, "page", "1"));
                 }
             }
         }
@@ -308,13 +308,13 @@ namespace MyMusic.ManageMent.Music
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url); url = null;
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url); url = null;
         }
 

@@ -87,7 +87,7 @@ namespace MyMusic.ManageMent.Music
                     DataSet musiclist = function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     if (musiclist.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
                     //加载下拉菜单
@@ -127,7 +127,7 @@ namespace MyMusic.ManageMent.Music
                 else
                 {
                     string urlstr11 = Request.Url.AbsoluteUri;
-                    Response.Redirect(urlstr11 + "?page=1");
+                    Response.Redirect(SetQueryString(urlstr11, "page", "1"));
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace MyMusic.ManageMent.Music
             {
                 System.Web.UI.WebControls.CheckBox cb = (System.Web.UI.WebControls.CheckBox)e.Row.FindControl("CheckBox1");
                 cb.Text = e.Row.Cells[2].Text;//备份音乐ID
-                if (e.Row.Cells[4].Text != "")//专辑
+                if (e.Row.Cells[4].Text != "&nbsp;")//专辑
                 {
                     int spId = int.Parse(e.Row.Cells[4].Text.Trim());
                     spModel = spBll.GetModelBySpecialID(spId);
@@ -194,13 +194,16 @@ namespace MyMusic.ManageMent.Music
                     else
                         e.Row.Cells[4].Text = "无专辑";
                 }
-                if (e.Row.Cells[5].Text != "")//歌手
+                if (e.Row.Cells[5].Text != "&nbsp;")//歌手
                 {
                     int sId = int.Parse(e.Row.Cells[5].Text.Trim());
                     sModel = sBll.GetModelBySingerIDCache(sId);
-                    e.Row.Cells[5].Text = "<a href=\"Admin_Music.aspx?sid=" + sId + "&page=1\">" + sModel.SingerName + "</a>";
+                    if (sModel != null)
+                        e.Row.Cells[5].Text = "<a href=\"Admin_Music.aspx?sid=" + sId + "&page=1\">" + sModel.SingerName + "</a>";
+                    else
+                        e.Row.Cells[5].Text = "无歌手";
                 }
-                if (e.Row.Cells[6].Text != "")//语言
+                if (e.Row.Cells[6].Text != "&nbsp;")//语言
                 {
                     e.Row.Cells[6].Text = Common.Utils.GetLanguage(int.Parse(e.Row.Cells[6].Text));
                 }
@@ -335,14 +338,14 @@ namespace MyMusic.ManageMent.Music
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string urlstr = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string urlstr = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(urlstr);
             urlstr = null;
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string urlstr = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string urlstr = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(urlstr);
             urlstr = null;
         }

@@ -58,7 +58,7 @@ namespace MyMusic.ManageMent.Music
                     DataSet dsCount = function_PageView(TableName, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     if (dsCount.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
 
@@ -101,7 +101,7 @@ namespace MyMusic.ManageMent.Music
                 else
                 {
                     string str_url = this.Request.Url.AbsoluteUri;
-                    Response.Redirect(str_url + "?page=1");
+                    Response.Redirect(SetQueryString(str_url, "page", "1"));
                 }
             }
         }
@@ -241,7 +241,7 @@ namespace MyMusic.ManageMent.Music
         protected void btnSearch_Click(object sender, EventArgs e)
         {
             string str_url = this.Request.Url.AbsoluteUri;
-            string result = this.SetQueryString(str_url, "kw", txtKW.Text);
+            string result = this.SetQueryString(str_url, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(result);
             result = null;
         }
@@ -249,7 +249,7 @@ namespace MyMusic.ManageMent.Music
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
             string str_url = this.Request.Url.AbsoluteUri;
-            string result = this.SetQueryString(str_url, "kw", txtKW.Text);
+            string result = this.SetQueryString(str_url, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(result);
             result = null;
         }

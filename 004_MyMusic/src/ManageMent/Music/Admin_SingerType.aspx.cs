@@ -50,7 +50,7 @@ namespace MyMusic.ManageMent.Music
                     DataSet ds = function_PageView(tablename, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)//如果当前页数据为0  并且条数不为0
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
 
@@ -94,7 +94,7 @@ namespace MyMusic.ManageMent.Music
                 else//没有QueryString  跳转到首页
                 {
                     string url = Request.Url.AbsoluteUri;
-                    Response.Redirect(url + "?page=1");
+                    Response.Redirect(SetQueryString(url, "page", "1"));
                 }
 
 
@@ -251,14 +251,14 @@ namespace MyMusic.ManageMent.Music
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
             url = null;
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
             url = null;
         }

@@ -93,7 +93,7 @@ namespace MyMusic.ManageMent.Music
                     // from the query string.
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
                     // One item per page, with value "1" up to PageCount. With no records there are
@@ -138,7 +138,7 @@ namespace MyMusic.ManageMent.Music
                 else
                 {
                     string url = Request.Url.AbsoluteUri;
-                    Response.Redirect(url + "?page=1"); //指定包含使用的一级页数，可以修改为你需要默认的路径跳转页 
+                    Response.Redirect(SetQueryString(url, "page", "1")); //指定包含使用的一级页数，可以修改为你需要默认的路径跳转页 
 
                 }
             }
@@ -195,15 +195,18 @@ namespace MyMusic.ManageMent.Music
                 // The checkbox carries SpecialID, not ID. Button1_Click reads this text and
                 // deletes by SpecialID.
                 ck1.Text = e.Row.Cells[2].Text;
-                if (e.Row.Cells[4].Text != "")
+                if (e.Row.Cells[4].Text != "&nbsp;")
                 {
                     // The raw SingerID becomes a link that filters this page by that singer.
                     int singerid = int.Parse(e.Row.Cells[4].Text.Trim());
                     sModel = sBll.GetModelBySingerIDCache(singerid);
-                    e.Row.Cells[4].Text = "<a href=\"Admin_Special.aspx?sid=" + singerid + "&page=1\">" + sModel.SingerName + "</a>";
+                    if (sModel != null)
+                        e.Row.Cells[4].Text = "<a href=\"Admin_Special.aspx?sid=" + singerid + "&page=1\">" + sModel.SingerName + "</a>";
+                    else
+                        e.Row.Cells[4].Text = "无歌手";
                 }
 
-                if (e.Row.Cells[5].Text != "")
+                if (e.Row.Cells[5].Text != "&nbsp;")
                 {
                     int specialID = int.Parse(e.Row.Cells[5].Text);
                     // Cell 5 holds the SpecialID. It is replaced by a clickable featured or
@@ -218,7 +221,7 @@ namespace MyMusic.ManageMent.Music
                     }
                 }
 
-                if (e.Row.Cells[6].Text != "")
+                if (e.Row.Cells[6].Text != "&nbsp;")
                 {
                     e.Row.Cells[6].Text = Utils.GetLanguage(int.Parse(e.Row.Cells[6].Text));
                 }
@@ -379,13 +382,13 @@ namespace MyMusic.ManageMent.Music
         /// </summary>
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
         }
 

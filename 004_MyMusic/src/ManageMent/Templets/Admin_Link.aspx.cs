@@ -53,7 +53,7 @@ namespace MyMusic.ManageMent.Templets
 
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)// 防止恶意修改文件名
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
                     for (int i = 0; i < PageCount; i++)// 填充页码下拉框
@@ -95,7 +95,7 @@ namespace MyMusic.ManageMent.Templets
                 else
                 {
                     string newURL = Request.Url.AbsoluteUri;
-                    Response.Redirect(newURL + "?page=1");
+                    Response.Redirect(SetQueryString(newURL, "page", "1"));
                 }
 
             }
@@ -235,13 +235,13 @@ namespace MyMusic.ManageMent.Templets
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string newURL = SetQueryString(Request.Url.AbsoluteUri, "kw", txtKW.Text);
+            string newURL = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(newURL); 
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string newURL = SetQueryString(Request.Url.AbsoluteUri, "kw", txtKW.Text);
+            string newURL = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(txtKW.Text));
             Response.Redirect(newURL); 
         }
     }

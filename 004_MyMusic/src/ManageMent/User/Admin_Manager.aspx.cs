@@ -47,7 +47,7 @@ namespace MyMusic.ManageMent.User
                     DataSet ds = function_PageView(tablename, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)//当前页无数据但总条数不为0
                     {
-                        Response.Redirect(Request.FilePath + "?page=" + PageCount);
+                        Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
                     }
 
@@ -91,7 +91,7 @@ namespace MyMusic.ManageMent.User
                 else//没有页码时跳转到第一页
                 {
                     string url = Request.Url.AbsoluteUri;
-                    Response.Redirect(url + "?page=1");
+                    Response.Redirect(SetQueryString(url, "page", "1"));
                 }
             }
         }
@@ -242,14 +242,14 @@ namespace MyMusic.ManageMent.User
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
             url = null;
         }
 
         protected void txtKW_TextChanged(object sender, EventArgs e)
         {
-            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", this.txtKW.Text);
+            string url = SetQueryString(Request.Url.AbsoluteUri, "kw", Server.UrlEncode(this.txtKW.Text));
             Response.Redirect(url);
             url = null;
         }
