@@ -31,9 +31,8 @@ namespace MyMusic.Tests
                 b.Get("Install/" + Regex.Match(b.Html, "href=\"([^\"]*step=2)\"").Groups[1].Value);
                 string[] form = { "dbhost", s.SqlServer, "dbname", SiteFixture.Database, "dbuser", SiteFixture.User, "dbpw", "wrong", "username", u, "password1", "pw1", "password2", "pw1" };
                 b.PostBack(null, form);
-                Assert.Equal("?step=5", b.Url.Query);
-                Assert.Contains("数据库连接失败", b.Html);
-                b.Get("Install/Default.aspx?step=2");
+                Assert.Equal("?step=2", b.Url.Query);
+                Assert.Contains("alert('数据库连接失败", b.Html);
                 form[7] = SiteFixture.Password; form[13] = "pw2";
                 b.PostBack(null, form);
                 Assert.Equal("?step=2", b.Url.Query);
@@ -69,16 +68,19 @@ namespace MyMusic.Tests
             string u = "l" + Guid.NewGuid().ToString("N").Substring(0, 8);
             site.Exec("insert into Manager (ManagerName,PassWord,LastLogin,LastIP) values (@p0,@p1,'2000-01-01','0.0.0.0')", u, Utils.MD5("pw"));
             Browser b = site.MyMusic();
+            string used = null;
             foreach (var t in new[] { new[] { "", "pw", "x", "用户名或密码不能为空" }, new[] { u, "pw", "wrong", "错误的验证码" }, new[] { u, "bad", null, "用户名或密码错误" } })
             {
                 b.Get("ManageMent/Login.html");
                 string code = SiteSteps.ReadCode(site, b);
                 b.Get("ManageMent/Login.html");
-                b.Post("ManageMent/CheckLogin.aspx", "UN", t[0], "PS", t[1], "VC", t[2] ?? code);
+                b.Post("ManageMent/CheckLogin.aspx", "UN", t[0], "PS", t[1], "VC", used = t[2] ?? code);
                 Assert.Contains("alert('" + t[3], b.Html);
                 b.Get(Regex.Match(b.Html, "location.href='([^']*)'").Groups[1].Value);
                 Assert.Contains("name=\"UN\"", b.Html);
             }
+            b.Post("ManageMent/CheckLogin.aspx", "UN", u, "PS", "pw", "VC", used);   // a code serves one try
+            Assert.Contains("alert('验证码无效", b.Html);
             b.Get("ManageMent/Login.html");
             string c = SiteSteps.ReadCode(site, b);
             b.Get("ManageMent/Login.html");

@@ -74,12 +74,12 @@ namespace MyMusic.Tests
         public void J3_RecommendListsNewestSongsInTheLanguageOfSongT()
         {
             int lang = id % 100000 + 1000;
-            Singer(id, "Singer" + g, 4);
+            Singer(id, "Sing\"er" + g, 4);
             for (int i = 0; i < 3; i++) Song(id + i, "R" + i + g, id, lang);
             Song(id + 3, "Other" + g, id, lang + 1);
             string json = site.MyMusic().Get("Action/Recommend.aspx?n=2&t=" + id);
             Assert.Equal("{\n   aid:[" + id + "," + id + "],\n   rid:[" + (id + 2) + "," + (id + 1) + "],\n   trackname:[\"R2" + g + "\",\"R1" + g +
-                "\"],\n   artist:[\"Singer" + g + "\",\"Singer" + g + "\"],\n   singertypeid:[4,4]\n}", json);
+                "\"],\n   artist:[\"Sing\\\"er" + g + "\",\"Sing\\\"er" + g + "\"],\n   singertypeid:[4,4]\n}", json);
             Song(id + 4, "L1" + g, id, 1);
             Assert.Contains("rid:[" + (id + 4) + ",", site.MyMusic().Get("Action/Recommend.aspx?n=" + (id % 1000 + 1000)));
         }
@@ -94,9 +94,9 @@ namespace MyMusic.Tests
         public void J5_TrackInfoGivesSongSingerHostDomainAndLyrics()
         {
             site.Exec("insert into Host(HostID,HostIP,Domain,IsUse) values(@p0,'127.0.0.1',@p1,1)", id, "http://h" + g + ".test/");
-            Singer(id, "Singer" + g, 2);
+            Singer(id, "Sing\"er" + g, 2);
             Song(id, "T" + g, id, 3, id, "[00:01]a\r\n[00:02]\"b\"");
-            Assert.Equal("{\n   MusicName:\"T" + g + "\",\n   MusicID:" + id + ",\n   IsLocal:true,\n   SingerID:" + id + ",\n   SingerName:\"Singer" + g +
+            Assert.Equal("{\n   MusicName:\"T" + g + "\",\n   MusicID:" + id + ",\n   IsLocal:true,\n   SingerID:" + id + ",\n   SingerName:\"Sing\\\"er" + g +
                 "\",\n   SingerTypeID:2,\n   SpecialID:" + id + ",\n   Language:3,\n   HostID:" + id + ",\n   HostDomain:\"http:\\/\\/h" + g +
                 ".test\\/\",\n   PlayUrl:\"\\/m\\/T" + g + ".mp3\",\n   FileName:\"T" + g + ".mp3\",\n   LrcGeci:true,\n   LrcContent:\"[00:01]a#[00:02]|b|\",\n   TxtGeci:false\n}",
                 site.MyMusic().Get("Action/TrcakInfo.ashx?m=" + id));
@@ -119,11 +119,13 @@ namespace MyMusic.Tests
         {
             Browser b = site.Admin();
             Assert.DoesNotContain("未登录", b.Get("ManageMent/SystemInfo.aspx"));
+            b.Get("ManageMent/Login.html");
+            string code = SiteSteps.ReadCode(site, b);   // a key that is not the admin's
             b.Get("CleanSession.aspx?user=admin");
             Assert.Equal("/index.html", b.Url.AbsolutePath);
             Assert.Contains("Default.aspx", b.Html);
             Assert.Contains("未登录", b.Get("ManageMent/SystemInfo.aspx"));
-            Assert.NotEqual("", b.Get("TestCode.ashx"));
+            Assert.Equal(code, b.Get("TestCode.ashx"));
             b.Get("CleanSession.aspx");
             Assert.Equal("/index.html", b.Url.AbsolutePath);
             Assert.Equal("", b.Get("TestCode.ashx"));

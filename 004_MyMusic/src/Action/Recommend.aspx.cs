@@ -64,7 +64,7 @@ namespace MyMusic.Action
             sb.Append("],\n   trackname:[");
             for (int i = 0; i < mList.Count; i++)
             {
-                sb.Append("\"" + mList[i].MusicName + "\"");
+                sb.Append("\"" + HttpUtility.JavaScriptStringEncode(mList[i].MusicName) + "\"");
 
                 if (i != mList.Count - 1)
                     sb.Append(",");
@@ -72,7 +72,7 @@ namespace MyMusic.Action
             sb.Append("],\n   artist:[");
             for (int i = 0; i < mList.Count; i++)
             {
-                sb.Append("\"" + mList[i].Singer.SingerName + "\"");
+                sb.Append("\"" + HttpUtility.JavaScriptStringEncode(mList[i].Singer.SingerName) + "\"");
 
                 if (i != mList.Count - 1)
                     sb.Append(",");

@@ -54,18 +54,18 @@ namespace MyMusic.Action
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.Append("{\n");
-            sb.Append("   MusicName:\"" + mModel.MusicName + "\",\n");
+            sb.Append("   MusicName:\"" + HttpUtility.JavaScriptStringEncode(mModel.MusicName) + "\",\n");
             sb.Append("   MusicID:" + mModel.MusicID + ",\n");
             sb.Append("   IsLocal:" + mModel.IsLocal.ToString().ToLower() + ",\n");
             sb.Append("   SingerID:" + mModel.SingerID + ",\n");
-            sb.Append("   SingerName:\"" + mModel.Singer.SingerName + "\",\n");
+            sb.Append("   SingerName:\"" + HttpUtility.JavaScriptStringEncode(mModel.Singer.SingerName) + "\",\n");
             sb.Append("   SingerTypeID:" + mModel.Singer.SingerTypeID + ",\n");
             sb.Append("   SpecialID:" + mModel.SpecialID + ",\n");
             sb.Append("   Language:" + mModel.Language + ",\n");
             sb.Append("   HostID:" + mModel.HostID + ",\n");
-            sb.Append("   HostDomain:\"" + hModel.Domain.Replace("/", "\\/") + "\",\n");
-            sb.Append("   PlayUrl:\"" + mModel.PlayUrl.Replace("/", "\\/") + "\",\n");
-            sb.Append("   FileName:\"" + mModel.FileName + "\",\n");
+            sb.Append("   HostDomain:\"" + HttpUtility.JavaScriptStringEncode(hModel.Domain).Replace("/", "\\/") + "\",\n");
+            sb.Append("   PlayUrl:\"" + HttpUtility.JavaScriptStringEncode(mModel.PlayUrl).Replace("/", "\\/") + "\",\n");
+            sb.Append("   FileName:\"" + HttpUtility.JavaScriptStringEncode(mModel.FileName) + "\",\n");
             sb.Append("   LrcGeci:" + (mModel.LrcContent != "" ? "true" : "false") + ",\n");
             sb.Append("   LrcContent:\"" + mModel.LrcContent.Replace("\r\n", "#").Replace("\"", "|") + "\",\n");
             sb.Append("   TxtGeci:" + (mModel.TextContent != "" ? "true" : "false") + "\n");

@@ -15,6 +15,7 @@ namespace MyMusic.Action
 
         MyMusic.BLL.Vote vBll = new MyMusic.BLL.Vote();
         MyMusic.Model.Vote vModel = new Model.Vote();
+        static readonly object voteLock = new object();
         protected void Page_Load(object sender, EventArgs e)
         {
             int oID = 0;
@@ -37,15 +38,19 @@ namespace MyMusic.Action
                 if (nAction != 0)
                 {
                     // One vote per object, type and client address. A repeat request skips the
-                    // insert but still returns the totals.
-                    if (!vBll.Exists(oID, tType, strIP))
+                    // insert but still returns the totals; the lock keeps two requests at once
+                    // from both inserting.
+                    lock (voteLock)
                     {
-                        vModel.ObjID = oID;
-                        vModel.ObjType = tType;
-                        vModel.IPAdress = strIP;
-                        vModel.CreateDate = DateTime.Now;
-                        vModel.Action = nAction;
-                        vBll.Add(vModel);
+                        if (!vBll.Exists(oID, tType, strIP))
+                        {
+                            vModel.ObjID = oID;
+                            vModel.ObjType = tType;
+                            vModel.IPAdress = strIP;
+                            vModel.CreateDate = DateTime.Now;
+                            vModel.Action = nAction;
+                            vBll.Add(vModel);
+                        }
                     }
                 }
                 int[] listV = vBll.GetVote(oID, tType);

@@ -202,7 +202,7 @@ namespace MyMusic.AppClass
             strSql.Append(" From [CommendObj] a Right Join [Special] b ON (b.SpecialID=a.ObjID)");
             strSql.Append(" Where a.ObjType=2");
             if (Language != 0)
-                strSql.Append(" AND a.Language=" + Language);
+                strSql.Append(" AND b.Language=" + Language);
             strSql.Append(" Order By a.ID Desc");
             DataSet ds = DbHelperSQL.Query(strSql.ToString());
             MyMusic.BLL.Special bll = new BLL.Special();

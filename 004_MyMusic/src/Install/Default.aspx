@@ -35,8 +35,8 @@
 <h3>安装完成</h3>
 <p><a href="../Default.aspx">首页</a> <a href="../ManageMent/Login.html">管理登录</a></p>
 <% } else { %>
-<h3>系统已安装，或数据库连接失败</h3>
-<p><a href="Default.aspx?step=2">重新设置数据库</a> <a href="../Default.aspx">首页</a></p>
+<h3>系统已安装</h3>
+<p><a href="../Default.aspx">首页</a></p>
 <% } %>
 </form>
 </body>

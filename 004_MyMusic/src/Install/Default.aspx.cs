@@ -80,7 +80,7 @@ namespace MyMusic.Install
                             }
                             else
                             {
-                                Response.Redirect("Default.aspx?step=5");
+                                MessageBox.ShowAndRedirect(this, "数据库连接失败，请检查后重新填写", "Default.aspx?step=2");
                             }
 
                         }

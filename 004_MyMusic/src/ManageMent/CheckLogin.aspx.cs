@@ -19,12 +19,12 @@ namespace MyMusic.ManageMent
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.Form["UN"].Trim() == "" || Request.Form["PS"].Trim() == "")
+            if ((Request.Form["UN"] ?? "").Trim() == "" || (Request.Form["PS"] ?? "").Trim() == "")
             {
                 MessageBox.ShowAndRedirect(this, "用户名或密码不能为空，请重新登陆", GetADDispUrl());
                 return;
             }
-            if (Request.Form["VC"].Trim() == "")
+            if ((Request.Form["VC"] ?? "").Trim() == "")
             {
                 MessageBox.ShowAndRedirect(this, "验证码错误，请重新登陆", GetADDispUrl());
                 return;
@@ -41,6 +41,7 @@ namespace MyMusic.ManageMent
                     MessageBox.ShowAndRedirect(this, "错误的验证码，请重新登陆", GetADDispUrl());
                     return;
                 }
+                Session.Remove("SSVC");   //验证码只能用一次
 
                 DataSet objDs = DbHelperSQL.Query("Select Top 1 ID,ManagerName From [Manager] Where ManagerName=@ManagerName And Password=@Password",
                     new SqlParameter("@ManagerName", strUsername),

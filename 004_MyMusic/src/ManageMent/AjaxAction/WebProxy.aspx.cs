@@ -1,8 +1,10 @@
 using System;
+using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using MyMusic.AppClass;
+using MyMusic.DBUtility;
 
 namespace MyMusic.ManageMent.AjaxAction
 {
@@ -10,7 +12,7 @@ namespace MyMusic.ManageMent.AjaxAction
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["url"] != null)
+            if (Request.QueryString["url"] != null && IsMonitorUrl(Server.UrlDecode(Request.QueryString["url"])))
             {
                 string html = Utility.GetURL(Server.UrlDecode(Request.QueryString["url"]), "GB2312");
                 Response.Write(html);
@@ -21,6 +23,20 @@ namespace MyMusic.ManageMent.AjaxAction
                 Response.Write("");
                 Response.End();
             }
+        }
+
+        /// <summary>
+        /// 只代理启用的主机的监控页(SystemInfo.aspx所列的地址)
+        /// </summary>
+        private bool IsMonitorUrl(string url)
+        {
+            DataSet ds = DbHelperSQL.Query("Select * From [Host] where IsUse=1 ");
+            foreach (DataRow row in ds.Tables[0].Rows)
+            {
+                if (url.StartsWith(row["Domain"].ToString() + "/Tools/Monitor.aspx?"))
+                    return true;
+            }
+            return false;
         }
     }
 }

@@ -101,8 +101,8 @@ namespace MyMusic.ManageMent.Music
             string strFileNameExt = "";                   //可用来在判断文件格式
             string strFilePath = "";                        //文件路径
             string strAllowFileExt = ".jpg,.gif,.jpeg";     //允许的文件格式
-            strFileNameExt = file.FileName.ToLower().Substring(file.FileName.ToLower().LastIndexOf("."), file.FileName.Length - file.FileName.ToLower().LastIndexOf("."));//获取扩展名
-            if (strAllowFileExt.IndexOf(strFileNameExt) < 0) return "只能上传" + strAllowFileExt + "类型的文件";
+            strFileNameExt = Path.GetExtension(file.FileName).ToLower();//获取扩展名
+            if (strFileNameExt == "" || strAllowFileExt.IndexOf(strFileNameExt) < 0) return "只能上传" + strAllowFileExt + "类型的文件";
             Stream stream = file.InputStream;                       //得到指向上传文件的Stream（流）
             Byte[] upBytes = new byte[file.ContentLength];          //动态的定义一个和上传文件大小一样的Byte（字节）数组，用以给存储上传文件的内容
             stream.Read(upBytes, 0, file.ContentLength);

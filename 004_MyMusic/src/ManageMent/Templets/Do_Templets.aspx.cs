@@ -15,8 +15,8 @@ namespace MyMusic.ManageMent.Templets
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            nTempletName = Request.QueryString["a"].ToString();
-            nPath = Request.QueryString["b"].ToString();
+            nTempletName = Request.QueryString["a"] ?? "";
+            nPath = Request.QueryString["b"] ?? "";
             if (!IsPostBack)
             {
                 if (!string.IsNullOrEmpty(nTempletName) && !string.IsNullOrEmpty(nPath))
@@ -33,6 +33,8 @@ namespace MyMusic.ManageMent.Templets
                     }
                     LoadCode();
                 }
+                else
+                    Response.Write("<script>alert('非法操作');window.location.replace('Admin_Templets.aspx');</script>");
             }
         }
 
@@ -43,7 +45,7 @@ namespace MyMusic.ManageMent.Templets
             if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 basePath += Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(folder + nPath.Replace("/", "\\"));
-            if (!fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
+            if (!fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase) || Path.GetExtension(fullPath) != ".html")
                 return null;
             return fullPath;
         }
