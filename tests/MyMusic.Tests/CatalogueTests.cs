@@ -132,6 +132,9 @@ namespace MyMusic.Tests
             Browser a = site.AppServer();
             a.Get(first);
             Assert.Equal(200, (int)a.Status);
+            b.PostBackFile("btnUpload", "fu", "c.jpeg", Jpeg);   // a type the upload service refuses: its answer, no link
+            Assert.Contains("不允许上传此类型文件", b.Html);
+            Assert.Equal(first, Browser.FormFields(b.Html)["txtSourceUrl"]);
             b.PostBackFile("btnUpload", "fu", "b.gif", Gif);
             string second = link();
             Assert.EndsWith("_2.gif", second);

@@ -111,6 +111,7 @@ namespace MyMusic.ManageMent.Music
             upload.Url = UploadService;
             string uploadFileName = file.FileName.Substring(file.FileName.LastIndexOf("\\") + 1);  //获取文件全名
             string OutFile = upload.Upload(upBytes, uploadFileName, ObjDir);
+            if (!OutFile.StartsWith("/")) return OutFile;                  //上传服务未保存文件时返回其提示
             strFilePath = UploadService.Substring(0, UploadService.LastIndexOf("/")) + OutFile;    //得到文件路径
             return "ok|" + strFilePath;
         }
