@@ -76,6 +76,7 @@ namespace MyMusic.Tests
             site.Exec("insert into Music (MusicID,MusicName,SingerID,SpecialID) values (@p0,@p1,@p0,@p0)", id, "song" + u);
             for (int t = 1; t <= 3; t++)
                 site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,@p1,@p2)", "c" + u + "-" + t, id, t);
+            site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,@p1,3)", "c" + u + "-4", -id);   // on a song that is gone
             Browser b = site.Screen("Comment/Admin_Comment.aspx");
             b.PostBack("btnSearch", "txtKW", "c" + u);
             Assert.Contains("kw=c" + u, b.Url.Query);
@@ -83,8 +84,10 @@ namespace MyMusic.Tests
             Assert.Contains("singer" + u, r1); Assert.Contains("歌手评论", r1);
             Assert.Contains("album" + u, r2); Assert.Contains("专辑评论", r2);
             Assert.Contains("song" + u, r3); Assert.Contains("歌曲评论", r3);
+            string r4 = Row(b.Html, "c" + u + "-4");
+            Assert.Contains("歌曲已被删除", r4);
             Func<string, string> box = r => Regex.Match(r, "name=\"([^\"]*CheckBox1)\"").Groups[1].Value;
-            b.PostBack("Button1", box(r1), "on", box(r2), "on");
+            b.PostBack("Button1", box(r1), "on", box(r2), "on", box(r4), "on");
             Assert.Equal("c" + u + "-3", site.Scalar("select CommentContent from Comment where CommentContent like @p0", "c" + u + "%"));
             Follow(b, DelLink(Row(b.Html, "c" + u + "-3")));
             Assert.Contains("删除成功", b.Html);

@@ -164,17 +164,20 @@ namespace MyMusic.ManageMent.Comment
                 if (objType == 1)
                 {
                     MyMusic.BLL.Singer singerBll = new MyMusic.BLL.Singer();
-                    e.Row.Cells[3].Text = singerBll.GetModelBySingerIDCache(objID).SingerName;
+                    MyMusic.Model.Singer singer = singerBll.GetModelBySingerIDCache(objID);
+                    e.Row.Cells[3].Text = singer != null ? singer.SingerName : "歌手已被删除";
                 }
                 else if (objType == 2)
                 {
                     MyMusic.BLL.Special specialBll = new MyMusic.BLL.Special();
-                    e.Row.Cells[3].Text = specialBll.GetModelBySpecialID(objID).SpecialName;
+                    MyMusic.Model.Special special = specialBll.GetModelBySpecialID(objID);
+                    e.Row.Cells[3].Text = special != null ? special.SpecialName : "专辑已被删除";
                 }
                 else if (objType == 3)
                 {
                     MyMusic.BLL.Music musicBll = new MyMusic.BLL.Music();
-                    e.Row.Cells[3].Text = musicBll.GetModelByMusicID(objID).MusicName;
+                    MyMusic.Model.Music music = musicBll.GetModelByMusicID(objID);
+                    e.Row.Cells[3].Text = music != null ? music.MusicName : "歌曲已被删除";
                 }
             }
             #endregion
