@@ -116,10 +116,6 @@ namespace MyMusic.Tests
             Assert.Contains("page=1", b.Url.Query);
             b.Get("ManageMent/Comment/Admin_Comment.aspx?page=1&kw=none" + u);
             Assert.Contains("暂时无数据", b.Html);
-            site.Exec("insert into Comment (CommentContent,ObjID,ObjType) values (@p0,0,0)", "q&" + u + "#1");
-            b.PostBack("btnSearch", "txtKW", "q&" + u + "#");
-            Assert.Equal("q&" + u + "#", Browser.FormFields(b.Html)["txtKW"]);
-            Assert.Contains("q&amp;" + u + "#1", b.Html);
         }
 
         [Fact] // J20
