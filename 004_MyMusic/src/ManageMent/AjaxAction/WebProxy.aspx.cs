@@ -12,9 +12,10 @@ namespace MyMusic.ManageMent.AjaxAction
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["url"] != null && IsMonitorUrl(Server.UrlDecode(Request.QueryString["url"])))
+            string url = Server.UrlDecode(Request.QueryString["url"]);
+            if (url != null && IsMonitorUrl(url))
             {
-                string html = Utility.GetURL(Server.UrlDecode(Request.QueryString["url"]), "GB2312");
+                string html = Utility.GetURL(url, "GB2312");
                 Response.Write(html);
                 Response.End();
             }

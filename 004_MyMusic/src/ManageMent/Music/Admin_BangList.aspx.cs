@@ -61,7 +61,7 @@ namespace MyMusic.ManageMent.Music
                     #endregion
                     DataSet ds = function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     // A page number past the end returns no rows but a non-zero total, so the
-                    // browser is sent to the last page. This drops kw.
+                    // browser is sent to the last page, with kw kept.
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
                         Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));

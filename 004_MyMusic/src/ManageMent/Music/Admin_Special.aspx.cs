@@ -89,8 +89,8 @@ namespace MyMusic.ManageMent.Music
                     #endregion
                     DataSet ds = function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
                     // A page number past the end comes back with no rows but a non-zero total. The
-                    // browser is then sent to the last page. That redirect drops sid, stid and kw
-                    // from the query string.
+                    // browser is then sent to the last page, with sid, stid and kw kept in the
+                    // query string.
                     if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
                         Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
