@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MyMusic.Tests
 {
-    /// <summary>Admin screens J11, J12, J19–J23, run by a logged-in admin from Frame.html.</summary>
+    /// <summary>Admin screens (settings, system info, comments, hosts, links, templates, managers), run by a logged-in admin from Frame.html.</summary>
     [Collection("Site")]
     public class AdminScreenTests
     {
@@ -28,7 +28,7 @@ namespace MyMusic.Tests
 
         int Count(string sql, params object[] args) { return Convert.ToInt32(site.Scalar(sql, args)); }
 
-        [Fact] // J11
+        [Fact]
         public void Config_SavesSettingsToWebConfigAndHomePage()
         {
             string style = Path.Combine(site.RunDir, "MyMusic", "templets", "s" + u);
@@ -52,7 +52,7 @@ namespace MyMusic.Tests
             finally { b.Get("ManageMent/Admin_Config.aspx"); b.PostBack("Button2", "txtSiteName", old["txtSiteName"], "txtKeywords", old["txtKeywords"]); }
         }
 
-        [Fact] // J12
+        [Fact]
         public void SystemInfo_ShowsCpuOfEachHostInUse()
         {
             int id = new Random().Next(100000, 900000);
@@ -67,7 +67,7 @@ namespace MyMusic.Tests
             Assert.Matches("^\\d{1,3}$", b.Get("ManageMent/AjaxAction/Monitor.aspx").Trim());
         }
 
-        [Fact] // J19
+        [Fact]
         public void Comments_ShowObjectNamesAndDelete()
         {
             int id = new Random().Next(100000, 900000);
@@ -118,7 +118,7 @@ namespace MyMusic.Tests
             Assert.Contains("暂时无数据", b.Html);
         }
 
-        [Fact] // J20
+        [Fact]
         public void Hosts_AddEditAnswerDomainDelete()
         {
             Browser b = site.Screen("Host/Admin_Host.aspx");
@@ -142,7 +142,7 @@ namespace MyMusic.Tests
             Assert.Equal(0, Count("select count(1) from Host where HostIP=@p0", "h" + u));
         }
 
-        [Fact] // J21
+        [Fact]
         public void Links_AddEditDeleteShowOnHomePage()
         {
             Browser b = site.Screen("Templets/Admin_Link.aspx");
@@ -162,7 +162,7 @@ namespace MyMusic.Tests
             Assert.DoesNotContain("M" + u, site.MyMusic().Get(""));
         }
 
-        [Fact] // J22
+        [Fact]
         public void Templets_EditShowsOnHomePage()
         {
             string file = Path.Combine(site.RunDir, "MyMusic", "templets", "default", "index.html");
@@ -195,7 +195,7 @@ namespace MyMusic.Tests
             }
         }
 
-        [Fact] // J23
+        [Fact]
         public void Managers_AddLoginEditDelete()
         {
             Browser b = site.Screen("User/Admin_Manager.aspx");

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MyMusic.Tests
 {
-    /// <summary>J24–J28: the AppServer site's pages, music upload handler and image upload service.</summary>
+    /// <summary>The AppServer site's pages, music upload handler and image upload service.</summary>
     [Collection("Site")]
     public class AppServerTests
     {
@@ -21,7 +21,7 @@ namespace MyMusic.Tests
         string Root { get { return Path.Combine(site.RunDir, "AppServer"); } }
 
         [Fact]
-        public void J24_DefaultPageOpens()
+        public void DefaultPageOpens()
         {
             Browser b = site.AppServer();
             b.Get("Default.aspx");
@@ -30,7 +30,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J25_GetFileNameAnswersANameMadeOfTheTime()
+        public void GetFileNameAnswersANameMadeOfTheTime()
         {
             string html = site.AppServer().Get("GetFileName.aspx");
             Assert.Matches("^&filename=\\d{16,18}$", html);
@@ -40,7 +40,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J26_UploadFileSavesMusicFilesUnderTheGivenNameAndNoOtherType()
+        public void UploadFileSavesMusicFilesUnderTheGivenNameAndNoOtherType()
         {
             string name = "2099" + new Random().Next(100000, 999999) + "1234";
             var form = new MultipartFormDataContent();
@@ -57,14 +57,14 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J27_MonitorAnswersTheCpuUse()
+        public void MonitorAnswersTheCpuUse()
         {
             string html = site.AppServer().Get("Tools/Monitor.aspx");
             Assert.InRange(int.Parse(html), 0, 100);
         }
 
         [Fact]
-        public void J28_UploadServiceStoresThumbnailsRefusesOtherTypesAndDeletesOnlyInUploadFile()
+        public void UploadServiceStoresThumbnailsRefusesOtherTypesAndDeletesOnlyInUploadFile()
         {
             MyMusic.DBUtility.PubConstant.SetAppSetting("WebReference.UploadService", site.AppServerUrl + "UploadService.asmx");
             var up = new MyMusic.UploadService.UploadService();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MyMusic.Tests
 {
-    /// <summary>Admin catalogue jobs J13-J18: categories, singers, albums, songs, charts and static pages.</summary>
+    /// <summary>Admin catalogue screens: singer categories, singers, albums, songs, charts and static pages.</summary>
     [Collection("Site")]
     public class CatalogueTests
     {
@@ -50,7 +50,7 @@ namespace MyMusic.Tests
         int Count(string sql, params object[] a) { return Convert.ToInt32(site.Scalar(sql, a)); }
         string Page(string path) { Browser p = site.MyMusic(); p.Get(path); Assert.Equal(200, (int)p.Status); return p.Html; }
 
-        [Fact] // J13
+        [Fact]
         public void SingerTypesAreListedPagedSearchedAddedEditedAndDeleted()
         {
             string n = "T" + U();
@@ -77,7 +77,7 @@ namespace MyMusic.Tests
             Assert.Contains(n + "p0<", b.Html);
         }
 
-        [Fact] // J14
+        [Fact]
         public void SingersAreListedFilteredAddedEditedDeletedWithTheirPages()
         {
             string n = "张" + U();
@@ -102,7 +102,7 @@ namespace MyMusic.Tests
             Assert.Equal(0, Count("select count(1) from Singer where ID=@p0", id));
         }
 
-        [Fact] // J14 rule: a name that exists is refused
+        [Fact] // singers: a name that exists is refused
         public void SingerWithATakenNameIsRefused()
         {
             string n = "N" + U();
@@ -116,7 +116,7 @@ namespace MyMusic.Tests
         static readonly byte[] Jpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQAAAQABAAD/2wBDAAgGBgcGBQgHBwcJCQgKDBQNDAsLDBkSEw8UHRofHh0aHBwgJC4nICIsIxwcKDcpLDAxNDQ0Hyc5PTgyPC4zNDL/2wBDAQkJCQwLDBgNDRgyIRwhMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjL/wAARCAACAAIDASIAAhEBAxEB/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QAtRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKBkaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/8QAHwEAAwEBAQEBAQEBAQAAAAAAAAECAwQFBgcICQoL/8QAtREAAgECBAQDBAcFBAQAAQJ3AAECAxEEBSExBhJBUQdhcRMiMoEIFEKRobHBCSMzUvAVYnLRChYkNOEl8RcYGRomJygpKjU2Nzg5OkNERUZHSElKU1RVVldYWVpjZGVmZ2hpanN0dXZ3eHl6goOEhYaHiImKkpOUlZaXmJmaoqOkpaanqKmqsrO0tba3uLm6wsPExcbHyMnK0tPU1dbX2Nna4uPk5ebn6Onq8vP09fb3+Pn6/9oADAMBAAIRAxEAPwD5/ooooA//2Q==");
         static readonly byte[] Gif = Convert.FromBase64String("R0lGODdhAgACAIAAAAAAAAAAACwAAAAAAgACAIAAAAAAAAACAoRRADs=");
 
-        [Fact] // J14 photo: AppServer's UploadService stores a thumbnail; a new upload on edit removes the old one
+        [Fact] // singer photo: AppServer's UploadService stores a thumbnail; a new upload on edit removes the old one
         public void SingerPhotoUploadsThroughAppServer()
         {
             string n = "P" + U();
@@ -146,7 +146,7 @@ namespace MyMusic.Tests
             Assert.Equal(second, site.Scalar("select SingerPhoto from Singer where ID=@p0", id));
         }
 
-        [Fact] // J15
+        [Fact]
         public void AlbumsAreFilteredSearchedRecommendedEditedAndDeleted()
         {
             string n = "A" + U();
@@ -177,7 +177,7 @@ namespace MyMusic.Tests
             Assert.Contains("无歌手", b.Html);
         }
 
-        [Fact] // J16
+        [Fact]
         public void SongsAreFilteredSearchedChartedEditedAndDeleted()
         {
             string n = "M" + U();
@@ -208,7 +208,7 @@ namespace MyMusic.Tests
             Assert.Contains("无歌手", b.Html);
         }
 
-        [Fact] // J16 rule: a song already on the chart is not added twice; one on another chart is
+        [Fact] // songs: a song already on the chart is not added twice; one on another chart is
         public void SongAlreadyOnTheChartIsNotAddedTwice()
         {
             int st = Type("S" + U()), s = Singer("S" + U(), st), bang = Chart("B" + U()), m1 = Song("M" + U(), s, 0, st), m2 = Song("M" + U(), s, 0, st);
@@ -221,7 +221,7 @@ namespace MyMusic.Tests
             Assert.Equal(1, Count("select count(1) from MusicForBang where BangListID=@p0 and MusicID=@p1", bang, m2));
         }
 
-        [Fact] // J17
+        [Fact]
         public void ChartsAreAddedEditedDeletedWithPagesAndSongs()
         {
             string n = "B" + U();
@@ -249,7 +249,7 @@ namespace MyMusic.Tests
             Assert.Equal(0, Count("select count(1) from BangList where ID=@p0", id));
         }
 
-        [Fact] // J18
+        [Fact]
         public void StaticPagesAreWrittenForSingersAlbumsAndCharts()
         {
             string n = "H" + U();
@@ -269,7 +269,7 @@ namespace MyMusic.Tests
             Assert.Contains(n + "m", Page("html/bang/" + bang + ".html"));
         }
 
-        [Fact] // J18 rule: start is the upper ID bound, end the lower, pages of txtPageSize until the last
+        [Fact] // static pages: start is the upper ID bound, end the lower, pages of txtPageSize until the last
         public void MakeHtmlKeepsTheRangeAndPagesThroughIt()
         {
             int st = Type("S" + U()), s1 = Singer("S" + U(), st), s2 = Singer("S" + U(), st);

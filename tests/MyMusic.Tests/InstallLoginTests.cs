@@ -18,7 +18,7 @@ namespace MyMusic.Tests
             return Regex.Match(File.ReadAllText(Path.Combine(s.RunDir, "MyMusic", "web.config")), "key=\"" + key + "\" value=\"([^\"]*)\"").Groups[1].Value;
         }
 
-        // J9: the installer on a site of its own (the shared one is locked once installed): wrong password, typo, then steps 0-4 and the lock.
+        // The installer on a site of its own (the shared one is locked once installed): wrong password, typo, then steps 0-4 and the lock.
         [Fact]
         public void InstallerStepsOnNewSite()
         {
@@ -60,7 +60,7 @@ namespace MyMusic.Tests
             }
         }
 
-        // J10: Login.html, the code image and CheckLogin.aspx: each refusal with its message back to the login page, then a right login.
+        // Login.html, the code image and CheckLogin.aspx: each refusal with its message back to the login page, then a right login.
         [Fact]
         public void AdminLogin()
         {
@@ -97,7 +97,7 @@ namespace MyMusic.Tests
             Assert.Contains("管理员：" + u, b.Html);
         }
 
-        // J8: CheckSession turns an admin page away before login; after login it opens, and a session holding only the ID reads the name back.
+        // CheckSession turns an admin page away before login; after login it opens, and a session holding only the ID reads the name back.
         [Fact]
         public void AdminPagesNeedLogin()
         {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace MyMusic.Tests
 {
-    /// <summary>J29, J30 and the library rules the jobs rest on, through DbHelperSQL, DAL and BLL on the stand-in.</summary>
+    /// <summary>Database backup and restore, Base64 conversion and the library rules the site rests on, through DbHelperSQL, DAL and BLL on the stand-in.</summary>
     public class LibraryTests : IClassFixture<DbFixture>
     {
         readonly DbFixture db;

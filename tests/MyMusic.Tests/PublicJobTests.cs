@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MyMusic.Tests
 {
-    /// <summary>J1–J7: the public site's pages and handlers, run from their addresses on rows inserted as an import would.</summary>
+    /// <summary>The public site's pages and handlers, run from their addresses on rows inserted as an import would.</summary>
     [Collection("Site")]
     public class PublicJobTests
     {
@@ -28,7 +28,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J1_HomePageShowsSiteCategoriesChartsSingersAlbumsSongsAndLinks()
+        public void HomePageShowsSiteCategoriesChartsSingersAlbumsSongsAndLinks()
         {
             Singer(id, "Singer" + g, 1);   // read anew: charts, recommended albums, links (the other lists are cached from earlier views)
             site.Exec("insert into Special(SpecialID,SpecialName,SingerID,Language) values(@p0,@p1,@p0,1)", id, "Album" + g);
@@ -46,7 +46,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J2_CommentsNewestFirstTenAPageWithLinksToOtherPages()
+        public void CommentsNewestFirstTenAPageWithLinksToOtherPages()
         {
             Singer(id, "Singer" + g, 3);
             Song(id, "S" + g, id, 2);
@@ -71,7 +71,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J3_RecommendListsNewestSongsInTheLanguageOfSongT()
+        public void RecommendListsNewestSongsInTheLanguageOfSongT()
         {
             int lang = id % 100000 + 1000;
             Singer(id, "Sing\"er" + g, 4);
@@ -85,13 +85,13 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J4_TestPageShowsTodaysDate()
+        public void TestPageShowsTodaysDate()
         {
             Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture), site.MyMusic().Get("Action/Test.aspx"));
         }
 
         [Fact]
-        public void J5_TrackInfoGivesSongSingerHostDomainAndLyrics()
+        public void TrackInfoGivesSongSingerHostDomainAndLyrics()
         {
             site.Exec("insert into Host(HostID,HostIP,Domain,IsUse) values(@p0,'127.0.0.1',@p1,1)", id, "http://h" + g + ".test/");
             Singer(id, "Sing\"er" + g, 2);
@@ -103,7 +103,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J6_VoteCountsOncePerObjectTypeAndAddress()
+        public void VoteCountsOncePerObjectTypeAndAddress()
         {
             Browser b = site.MyMusic();
             Assert.Equal("{v1:1,v2:0,v:1}", b.Get("Action/Vote.aspx?id=" + id + "&t=1&a=1"));
@@ -115,7 +115,7 @@ namespace MyMusic.Tests
         }
 
         [Fact]
-        public void J7_CleanSessionClearsAdminKeysOrAllAndOpensIndex()
+        public void CleanSessionClearsAdminKeysOrAllAndOpensIndex()
         {
             Browser b = site.Admin();
             Assert.DoesNotContain("未登录", b.Get("ManageMent/SystemInfo.aspx"));
