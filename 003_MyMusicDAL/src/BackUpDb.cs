@@ -11,11 +11,11 @@ namespace MyMusic.DAL
         /// </summary>
         public string  DoBackUp(string path)
         {
-            string str = "music_" + System.DateTime.Now.ToString("yyyy-MM-dd") + ".bak";
+            string fileName = "music_" + System.DateTime.Now.ToString("yyyy-MM-dd") + ".bak";
             SqlConnection con = new SqlConnection(PubConstant.ConnectionString);
             SqlCommand cmd = new SqlCommand("use master;backup database @name to disk=@path WITH INIT;", con);
             con.Open();
-            path += "\\" + str;
+            path += "\\" + fileName;
             cmd.Parameters.AddWithValue("@name", con.Database);
             cmd.Parameters.AddWithValue("@path", path);
             try
@@ -31,7 +31,7 @@ namespace MyMusic.DAL
                 cmd.Dispose();
                 con.Close();
             }
-            return str;
+            return fileName;
         }
         /// <summary>
         /// 恢复数据

@@ -334,8 +334,8 @@ namespace MyMusic.DAL
 				}
                 if (model.SingerTypeID != null && model.SingerTypeID != 0)
                 {
-                    SingerType bllSingerType = new SingerType();
-                    model.SingerType = bllSingerType.GetModelByGenCode(model.SingerTypeID.Value);
+                    SingerType dalSingerType = new SingerType();
+                    model.SingerType = dalSingerType.GetModelByGenCode(model.SingerTypeID.Value);
                 }
 				return model;
 			}

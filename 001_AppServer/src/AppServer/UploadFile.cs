@@ -23,7 +23,7 @@ namespace AppServer
         }
         public void ProcessRequest(HttpContext context)
         {
-            string truename = Convert.ToString(context.Server.UrlDecode(context.Request.QueryString["nFileName"]));
+            string truename = context.Server.UrlDecode(context.Request.QueryString["nFileName"]);
             if (context.Request.Files.Count > 0)
             {
                 string folder = savepath + "\\" + truename.Substring(4,6);
@@ -42,10 +42,10 @@ namespace AppServer
                         string fileExtension = Path.GetExtension(sFilename);
 
                         //验证扩展名是否为合法的扩展名
-                        if (GetExt(fileExtension))
+                        if (AllowExt(fileExtension))
                         {
-                            string sfilenames = truename + fileExtension;
-                            objFile.SaveAs(string.Format("{0}\\{1}", folder, sfilenames));
+                            string saveFileName = truename + fileExtension;
+                            objFile.SaveAs(string.Format("{0}\\{1}", folder, saveFileName));
                         }
                     }
                 }
@@ -54,14 +54,14 @@ namespace AppServer
         }
 
         /// <summary>
-        /// 返回是否有指定扩展名的文件
+        /// 返回扩展名是否为允许的音乐文件类型
         /// </summary>
         /// <param name="nExt">文件扩展名</param>
-        public bool GetExt(string nExt)
+        public bool AllowExt(string nExt)
         {
             bool Result = false;
-            string[] extFileters ={ ".wma", ".mp3", ".rm" };
-            foreach (string str in extFileters)
+            string[] extFilters ={ ".wma", ".mp3", ".rm" };
+            foreach (string str in extFilters)
             {
                 if (str == nExt.ToLower())
                 {
@@ -81,15 +81,15 @@ namespace AppServer
         /// <summary>
         /// 文件夹处理，如果不存在则创建，正常返回为true
         /// </summary>
-        bool FolderChange(string Path)
+        bool FolderChange(string folder)
         {
-            if (Directory.Exists(Path))
+            if (Directory.Exists(folder))
                 return true;
             else
             {
                 try
                 {
-                    Directory.CreateDirectory(Path);
+                    Directory.CreateDirectory(folder);
                     return true;
                 }
                 catch (IOException ex)

@@ -146,14 +146,14 @@ namespace UploadFileWebService
         /// <summary>
         /// 检查扩展名合法性
         /// </summary>
-        /// <param name="fileName">文件扩展名</param>
-        private bool AllowExt(string fileName)
+        /// <param name="ext">文件扩展名</param>
+        private bool AllowExt(string ext)
         {
             bool Result = false;
-            string[] extFileters ={ ".wma", ".mp3", ".rm", ".jpg", ".gif",".png"};
-            foreach (string str in extFileters)
+            string[] extFilters ={ ".wma", ".mp3", ".rm", ".jpg", ".gif",".png"};
+            foreach (string str in extFilters)
             {
-                if (str == fileName.ToLower())
+                if (str == ext.ToLower())
                 {
                     Result = true;
                     break;
