@@ -255,7 +255,7 @@ namespace MyMusic.BLL
 		{
 			// The key is the prefix, then nTop, then the filter as given. For example, 20 and
 			// "InTop=1" give "BangListModelList-20InTop=1" (GetModelByCache's "BangListModel-" keys
-			// are apart). A null nWhere throws before the try.
+			// are apart).
 			string key = "BangListModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)

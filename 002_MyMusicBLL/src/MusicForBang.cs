@@ -42,7 +42,7 @@ namespace MyMusic.BLL
 		/// </summary>
 		public int  Add(MyMusic.Model.MusicForBang model)
 		{
-                // Unlike the other Add methods, this inserts without checking first. Callers that
+                // Unlike BangList.Add and SingerType.Add, this inserts without checking first. Callers that
                 // want one entry per chart and song must call Exists(BangListID, MusicID)
                 // themselves.
                 return dal.Add(model);

@@ -108,17 +108,17 @@ namespace MyMusic.BLL
 		}
 
         /// <summary>
-        /// 根据gID获取一个实体
+        /// 根据SingerTypeID获取一个实体
         /// </summary>
-        public MyMusic.Model.SingerType GetModelByGenCodeCache(int gID)
+        public MyMusic.Model.SingerType GetModelByGenCodeCache(int SingerTypeID)
         {
-            string key = "SingerTypeModel-G-" + gID;
+            string key = "SingerTypeModel-G-" + SingerTypeID;
             object objModel = Common.DataCache.GetCache(key);
             if (objModel == null)
             {
                 try
                 {
-                    objModel = dal.GetModelByGenCode(gID);
+                    objModel = dal.GetModelByGenCode(SingerTypeID);
                     if (objModel != null)
                     {
                         int ModelCache = Common.ConfigHelper.GetConfigInt("ModelCache");
@@ -221,7 +221,7 @@ namespace MyMusic.BLL
 		public List<MyMusic.Model.SingerType> GetModelListByCache(int nTop,string nWhere)
 		{
 			// The filter goes into the key as given. For example, nTop 10 and "Name='a'" give
-			// "SingerTypeModelList-10Name='a'". A null nWhere throws here, before the try.
+			// "SingerTypeModelList-10Name='a'".
 			string key = "SingerTypeModelList-" +nTop+ nWhere;
 			object objModel = Common.DataCache.GetCache(key); 
 			if (objModel == null)

@@ -340,8 +340,7 @@ namespace MyMusic.BLL
         public List<MyMusic.Model.Special> GetModelListByCache(int nTop, string nWhere)
         {
             // The key is "SpecialModelList-" followed by nTop and the filter as given. For
-            // example, 8 and "SingerID=2" give "SpecialModelList-8SingerID=2". A null nWhere
-            // throws here, before the try.
+            // example, 8 and "SingerID=2" give "SpecialModelList-8SingerID=2".
             string key = "SpecialModelList-" + nTop + nWhere;
             object objModel = Common.DataCache.GetCache(key);
             if (objModel == null)

@@ -138,14 +138,14 @@ namespace MyMusic.DAL
 		/// <summary>
 		/// 根据分类ID得到一个对象实体
 		/// </summary>
-		public MyMusic.Model.SingerType GetModelByGenCode(int gID)
+		public MyMusic.Model.SingerType GetModelByGenCode(int SingerTypeID)
 		{
 			StringBuilder strSql=new StringBuilder();
 			strSql.Append("select  top 1 ID,SingerTypeID,SingerTypeName,SortNum from SingerType ");
 			strSql.Append(" where SingerTypeID=@SingerTypeID ");
 			SqlParameter[] parameters = {
 					new SqlParameter("@SingerTypeID", SqlDbType.Int,4)			};
-			parameters[0].Value = gID;
+			parameters[0].Value = SingerTypeID;
 
 			return ToModel(DbHelperSQL.Query(strSql.ToString(),parameters));
 		}

@@ -30,15 +30,15 @@ namespace MyMusic
         {
             HttpApplication app = (System.Web.HttpApplication)source;
             HttpRequest request = app.Context.Request;
-            string s = request.Url.AbsoluteUri.ToLower();
+            string url = request.Url.AbsoluteUri.ToLower();
             string fileName = request.Url.AbsolutePath.Substring(request.Url.AbsolutePath.LastIndexOf("/") + 1).ToLower();
-            string returnurl = s;
-            HttpResponse p = app.Context.Response;
-            string STR = "未登录或登陆超时，为了您的帐号安全，请重新登录";
-            if (s.IndexOf(".aspx") != -1)
+            string returnurl = url;
+            HttpResponse response = app.Context.Response;
+            string loginMessage = "未登录或登陆超时，为了您的帐号安全，请重新登录";
+            if (url.IndexOf(".aspx") != -1)
             {
 
-                if (s.IndexOf("/management") != -1 && s.IndexOf("/checklogin.aspx") == -1)
+                if (url.IndexOf("/management") != -1 && url.IndexOf("/checklogin.aspx") == -1)
                 {
                     if (app.Session["KEN_AdminID"] != null)
                     {
@@ -53,13 +53,13 @@ namespace MyMusic
                     else
                     {
                         returnurl = returnurl.Substring(0, returnurl.IndexOf("/management")) + "/ManageMent/Login.html";
-                        if (s.IndexOf("lm_") == -1 && s.IndexOf("top.aspx") == -1)
-                            p.Write(Common.MessageBox.ShowMsgJumpPrt(STR, returnurl));
-                        p.Write(STR);
-                        p.End();
+                        if (url.IndexOf("lm_") == -1 && url.IndexOf("top.aspx") == -1)
+                            response.Write(Common.MessageBox.ShowMsgJumpPrt(loginMessage, returnurl));
+                        response.Write(loginMessage);
+                        response.End();
                     }
                 }
-                if (s.IndexOf("/member") != -1 && !Utility.IsEliminatePage(fileName))
+                if (url.IndexOf("/member") != -1 && !Utility.IsEliminatePage(fileName))
                 {
                     if (request.Cookies["User"] != null && request.Cookies["User"]["Uname"] != null)
                     {
@@ -79,17 +79,17 @@ namespace MyMusic
                             sbb.Append("</tr>");
                             sbb.Append("</table>");
                             sbb.Append("</div>");
-                            p.Write(sbb.ToString());
-                            p.End();
+                            response.Write(sbb.ToString());
+                            response.End();
                         }
                     }
                     else
                     {
                         returnurl = returnurl.Substring(0, returnurl.IndexOf("/member")) + "/Default.aspx";
-                        if (s.IndexOf("lm_") == -1 && s.IndexOf("top.aspx") == -1)
-                            p.Write(Common.MessageBox.ShowMsgJumpPrt(STR, returnurl));
-                        p.Write(STR);
-                        p.End();
+                        if (url.IndexOf("lm_") == -1 && url.IndexOf("top.aspx") == -1)
+                            response.Write(Common.MessageBox.ShowMsgJumpPrt(loginMessage, returnurl));
+                        response.Write(loginMessage);
+                        response.End();
                     }
                 }
             }

@@ -30,8 +30,7 @@ namespace MyMusic
             velocity.Init(props);
             NVelocity.Template vt = velocity.GetTemplate("/templets/default/index.html");//  设置模板主题 
 
-            IContext context;
-            context = new VelocityContext();
+            IContext context = new VelocityContext();
             AppClass.PublicData pd = new AppClass.PublicData();
             context.Put("PublicData", pd);
             context.Put("SystemInfo", AppClass.SystemInfo.GetSystemInfo());

@@ -51,7 +51,6 @@ namespace MyMusic.Action
 
         private List<Comment> GetData()
         {
-            List<Comment> mList = new List<Comment>();
             MyMusic.BLL.Comment bll = new BLL.Comment();
             string tbname = "Comment";
             string FieldKey = "ID";
@@ -62,10 +61,9 @@ namespace MyMusic.Action
             string Where = " 1=1 ";
             Where += string.Format(" AND ObjID={0} AND ObjType={1}",nObjID,nObjType);
             
-            DataSet Mdt = Utility.function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
+            DataSet ds = Utility.function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
            
-            mList = bll.ToList(Mdt);
-            return mList;
+            return bll.ToList(ds);
         }
 
 

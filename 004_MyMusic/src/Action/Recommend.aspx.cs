@@ -16,7 +16,7 @@ namespace MyMusic.Action
     public class Recommend : System.Web.UI.Page
     {
         private int nTop = 0;
-        private int nMid = 0;
+        private int nMusicID = 0;
 
         private MyMusic.BLL.Music mBll = new MyMusic.BLL.Music();
         private Model.Music mModel = new Model.Music();
@@ -27,10 +27,10 @@ namespace MyMusic.Action
         protected void Page_Load(object sender, EventArgs e)
         {
             if (AppClass.Utility.GetRequest("n") != "") nTop = int.Parse(AppClass.Utility.GetRequest("n"));
-            if (AppClass.Utility.GetRequest("t") != "") nMid = int.Parse(AppClass.Utility.GetRequest("t"));
+            if (AppClass.Utility.GetRequest("t") != "") nMusicID = int.Parse(AppClass.Utility.GetRequest("t"));
             
-            if (nMid != 0)
-                mModel = mBll.GetModelByMusicID(nMid);
+            if (nMusicID != 0)
+                mModel = mBll.GetModelByMusicID(nMusicID);
             else
                 mModel.Language = 1;
 

@@ -18,20 +18,20 @@ namespace MyMusic.Action
         static readonly object voteLock = new object();
         protected void Page_Load(object sender, EventArgs e)
         {
-            int oID = 0;
-            int tType = 0;
+            int nObjID = 0;
+            int nObjType = 0;
             int nAction = 0;
             string strIP =Common.Utils.GetRealIP();
             // A non-numeric parameter makes int.Parse throw. Only an empty value falls back to 0.
             if (Utility.GetRequest("id") != "")
-                oID = int.Parse(Utility.GetRequest("id"));
+                nObjID = int.Parse(Utility.GetRequest("id"));
             if (Utility.GetRequest("t") != "")
-                tType = int.Parse(Utility.GetRequest("t"));
+                nObjType = int.Parse(Utility.GetRequest("t"));
             if (Utility.GetRequest("a") != "")
                 nAction = int.Parse(Utility.GetRequest("a"));
             // Both object id and type must be nonzero. Otherwise the reply is the plain text
             // "error".
-            if (oID != 0 && tType != 0)
+            if (nObjID != 0 && nObjType != 0)
             {
                 // With a set to 0 the request only reads totals. Any nonzero value is stored as
                 // the vote action.
@@ -42,10 +42,10 @@ namespace MyMusic.Action
                     // from both inserting.
                     lock (voteLock)
                     {
-                        if (!vBll.Exists(oID, tType, strIP))
+                        if (!vBll.Exists(nObjID, nObjType, strIP))
                         {
-                            vModel.ObjID = oID;
-                            vModel.ObjType = tType;
+                            vModel.ObjID = nObjID;
+                            vModel.ObjType = nObjType;
                             vModel.IPAdress = strIP;
                             vModel.CreateDate = DateTime.Now;
                             vModel.Action = nAction;
@@ -53,14 +53,14 @@ namespace MyMusic.Action
                         }
                     }
                 }
-                int[] listV = vBll.GetVote(oID, tType);
+                int[] voteCounts = vBll.GetVote(nObjID, nObjType);
                 StringBuilder strRet = new StringBuilder();
                 // The reply is a bare object literal, for example {v1:3,v2:2,v:5}, where v is the
                 // sum of the two counts.
                 strRet.Append("{");
-                strRet.Append("v1:" + listV[0] + ",");
-                strRet.Append("v2:" + listV[1] + ",");
-                strRet.Append("v:" + (listV[0] + listV[1]));
+                strRet.Append("v1:" + voteCounts[0] + ",");
+                strRet.Append("v2:" + voteCounts[1] + ",");
+                strRet.Append("v:" + (voteCounts[0] + voteCounts[1]));
                 strRet.Append("}");
                 Response.Write(strRet.ToString());
             }

@@ -50,9 +50,6 @@ namespace MyMusic.AppClass
         /// </summary>
         public List<MyMusic.Model.BangList> GetBangList_Page(int nPageNo, int nBangListID, out int RecordCount, out int PageCount, int nPageSize, int nStartID, int nEndID)
         {
-            // This empty list is replaced by the converted page. It is returned as is only if
-            // conversion returns it unchanged.
-            List<MyMusic.Model.BangList> listModel = new List<MyMusic.Model.BangList>();
             MyMusic.BLL.BangList bll = new MyMusic.BLL.BangList();
             string TableName = "BangList";
             string PrimaryKey = "ID";
@@ -83,7 +80,7 @@ namespace MyMusic.AppClass
             // The paging helper fills RecordCount and PageCount. Both are available to the caller
             // even when the page itself is empty.
             DataSet ds = Utility.function_PageView(TableName, PrimaryKey, PageIndex, PageSize, FieldsName, OrderType, Terms, out RecordCount, out PageCount);
-            listModel = bll.ToList(ds);
+            List<MyMusic.Model.BangList> listModel = bll.ToList(ds);
             return listModel;
         }
         #endregion
@@ -104,7 +101,6 @@ namespace MyMusic.AppClass
         /// </summary>
         public List<MyMusic.Model.Singer> GetSingerList_Page(int nPageNo, int nSingerTypeID, out int RecordCount, out int PageCount, int nPageSize, int nStartID, int nEndID)
         {
-            List<MyMusic.Model.Singer> listModel = new List<MyMusic.Model.Singer>();
             MyMusic.BLL.Singer bll = new MyMusic.BLL.Singer();
             // The trailing space in the table name is kept as given. The paging helper receives it
             // inside its generated SQL.
@@ -132,7 +128,7 @@ namespace MyMusic.AppClass
             DataSet ds = Utility.function_PageView(TableName, PrimaryKey, PageIndex, PageSize, FieldsName, OrderType, Terms, out RecordCount, out PageCount);
             // Singer uses ToModelList while BangList and Music use ToList. Each BLL class exposes
             // its own conversion name.
-            listModel = bll.ToModelList(ds);
+            List<MyMusic.Model.Singer> listModel = bll.ToModelList(ds);
             return listModel;
         }
         /// <summary>
@@ -216,7 +212,6 @@ namespace MyMusic.AppClass
         /// </summary>
         public List<MyMusic.Model.Special> GetSpecialList_Page(int nPageNo, int nSingerID, out int RecordCount, out int PageCount, int nPageSize, int nStartID, int nEndID)
         {
-            List<MyMusic.Model.Special> listModel = new List<MyMusic.Model.Special>();
             MyMusic.BLL.Special bll = new MyMusic.BLL.Special();
             string TableName = "Special ";
             string PrimaryKey = "ID";
@@ -240,7 +235,7 @@ namespace MyMusic.AppClass
                 Terms += string.Format(" AND SpecialID>={0}", nEndID);
             }
             DataSet ds = Utility.function_PageView(TableName, PrimaryKey, PageIndex, PageSize, FieldsName, OrderType, Terms, out RecordCount, out PageCount);
-            listModel = bll.ToModelList(ds);
+            List<MyMusic.Model.Special> listModel = bll.ToModelList(ds);
             return listModel;
         }
         #endregion
@@ -288,7 +283,7 @@ namespace MyMusic.AppClass
         }
 
         /// <summary>
-        /// 得到语言热点歌曲
+        /// 得到歌手热点歌曲
         /// </summary>
         public List<MyMusic.Model.Music> GetMusicList_BySinger(int nTop, int nLanguageID, int nSingerID)
         {
@@ -306,8 +301,6 @@ namespace MyMusic.AppClass
             {
                 strSql.Append(" a.Language=" + nLanguageID + " AND");
             }
-            // Despite the summary text, this method lists songs of a single singer, ordered
-            // most-shown first.
             strSql.Append(" a.SingerID=" + nSingerID);
             strSql.Append(" Order By a.ShowNum Desc");
             DataSet ds = DbHelperSQL.Query(strSql.ToString());
@@ -331,7 +324,6 @@ namespace MyMusic.AppClass
         /// </summary>
         public List<MyMusic.Model.Music> GetMusicList_Page(int nPageNo,int nSingerID, out int RecordCount, out int PageCount, int nPageSize, int nStartID, int nEndID)
         {
-            List<MyMusic.Model.Music> listModel = new List<MyMusic.Model.Music>();
             MyMusic.BLL.Music bll = new MyMusic.BLL.Music();
             string TableName = "Music";
             string PrimaryKey = "ID";
@@ -355,7 +347,7 @@ namespace MyMusic.AppClass
                 Terms += string.Format(" AND MusicID>={0}", nEndID);
             }
             DataSet ds = Utility.function_PageView(TableName, PrimaryKey, PageIndex, PageSize, FieldsName, OrderType, Terms, out RecordCount, out PageCount);
-            listModel = bll.ToList(ds);
+            List<MyMusic.Model.Music> listModel = bll.ToList(ds);
             return listModel;
         }
 

@@ -36,7 +36,7 @@ namespace MyMusic
                 g.Clear(Color.White);
                 for (int i = 0; i < 6; i++)
                 {
-                    g.DrawLine(Pens.Silver, ran.Next(60), ran.Next(22), ran.Next(60), ran.Next(22));
+                    g.DrawLine(Pens.Silver, ran.Next(bmp.Width), ran.Next(bmp.Height), ran.Next(bmp.Width), ran.Next(bmp.Height));
                 }
                 g.DrawString(code, font, Brushes.DarkBlue, 3, 2);
                 bmp.Save(ms, ImageFormat.Png);

@@ -57,8 +57,7 @@ namespace MyMusic.Install
                             if (Utility.GetRequest("password2") == "") return;
                             if (Utility.GetRequest("password2") != Utility.GetRequest("password1")) return;
 
-                            string sqlcon = "";
-                            sqlcon = string.Format("server={0};database={1};uid={2};pwd={3}", Utility.GetRequest("dbhost"), Utility.GetRequest("dbname"), Utility.GetRequest("dbuser"), Utility.GetRequest("dbpw"));
+                            string sqlcon = string.Format("server={0};database={1};uid={2};pwd={3}", Utility.GetRequest("dbhost"), Utility.GetRequest("dbname"), Utility.GetRequest("dbuser"), Utility.GetRequest("dbpw"));
 
                             if (ConnectionTestInfo.ConnectionTest(sqlcon))
                             {
@@ -111,64 +110,64 @@ namespace MyMusic.Install
         {
             //写入默认分类
             List<SingerType> nSingerTypeList = new List<SingerType>();
-            SingerType nSinger = new SingerType();
-            nSinger.SingerTypeName = "华人男歌手";
-            nSinger.SortNum = 1;
-            nSinger.SingerTypeID = 1;
-            nSingerTypeList.Add(nSinger);
+            SingerType nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "华人男歌手";
+            nSingerType.SortNum = 1;
+            nSingerType.SingerTypeID = 1;
+            nSingerTypeList.Add(nSingerType);
 
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "华人女歌手";
-            nSinger.SortNum = 2;
-            nSinger.SingerTypeID = 2;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "华人女歌手";
+            nSingerType.SortNum = 2;
+            nSingerType.SingerTypeID = 2;
+            nSingerTypeList.Add(nSingerType);
 
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "乐队组合";
-            nSinger.SortNum = 3;
-            nSinger.SingerTypeID = 3;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "乐队组合";
+            nSingerType.SortNum = 3;
+            nSingerType.SingerTypeID = 3;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "欧美歌手";
-            nSinger.SortNum = 4;
-            nSinger.SingerTypeID = 4;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "欧美歌手";
+            nSingerType.SortNum = 4;
+            nSingerType.SingerTypeID = 4;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "日韩歌手";
-            nSinger.SortNum = 5;
-            nSinger.SingerTypeID = 5;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "日韩歌手";
+            nSingerType.SortNum = 5;
+            nSingerType.SingerTypeID = 5;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "DJ摇滚";
-            nSinger.SortNum = 6;
-            nSinger.SingerTypeID = 6;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "DJ摇滚";
+            nSingerType.SortNum = 6;
+            nSingerType.SingerTypeID = 6;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "影视音乐";
-            nSinger.SortNum = 7;
-            nSinger.SingerTypeID = 7;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "影视音乐";
+            nSingerType.SortNum = 7;
+            nSingerType.SingerTypeID = 7;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "动漫游戏";
-            nSinger.SortNum = 8;
-            nSinger.SingerTypeID = 8;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "动漫游戏";
+            nSingerType.SortNum = 8;
+            nSingerType.SingerTypeID = 8;
+            nSingerTypeList.Add(nSingerType);
             
-            nSinger = new SingerType();
-            nSinger.SingerTypeName = "轻音乐";
-            nSinger.SortNum = 9;
-            nSinger.SingerTypeID = 9;
-            nSingerTypeList.Add(nSinger);
+            nSingerType = new SingerType();
+            nSingerType.SingerTypeName = "轻音乐";
+            nSingerType.SortNum = 9;
+            nSingerType.SingerTypeID = 9;
+            nSingerTypeList.Add(nSingerType);
 
-            MyMusic.BLL.SingerType nSingerType = new MyMusic.BLL.SingerType();
+            MyMusic.BLL.SingerType nSingerTypeBLL = new MyMusic.BLL.SingerType();
             for (int i = 0; i < nSingerTypeList.Count; i++)
             {
-                nSingerType.Add(nSingerTypeList[i]);
+                nSingerTypeBLL.Add(nSingerTypeList[i]);
                 nProssStr = nProssStr + "写入分类 " + nSingerTypeList[i].SingerTypeName + "<BR>" + "\r\n";
             }
 
@@ -287,10 +286,10 @@ namespace MyMusic.Install
             nBang.CreateDate = DateTime.Now;
             nBangList.Add(nBang);
 
-            MyMusic.BLL.BangList nBangListDAL = new MyMusic.BLL.BangList();
+            MyMusic.BLL.BangList nBangListBLL = new MyMusic.BLL.BangList();
             for (int i = 0; i < nBangList.Count; i++)
             {
-                nBangListDAL.Add(nBangList[i]);
+                nBangListBLL.Add(nBangList[i]);
                 nProssStr = nProssStr + "写入榜单 " + nBangList[i].BangListName + "<BR>" + "\r\n";
             }
         }
