@@ -21,12 +21,12 @@ namespace MyMusic.ManageMent
         {
             if ((Request.Form["UN"] ?? "").Trim() == "" || (Request.Form["PS"] ?? "").Trim() == "")
             {
-                MessageBox.ShowAndRedirect(this, "用户名或密码不能为空，请重新登陆", GetADDispUrl());
+                MessageBox.ShowAndRedirect(this, "用户名或密码不能为空，请重新登陆", GetReturnUrl());
                 return;
             }
             if ((Request.Form["VC"] ?? "").Trim() == "")
             {
-                MessageBox.ShowAndRedirect(this, "验证码错误，请重新登陆", GetADDispUrl());
+                MessageBox.ShowAndRedirect(this, "验证码错误，请重新登陆", GetReturnUrl());
                 return;
             }
 
@@ -38,7 +38,7 @@ namespace MyMusic.ManageMent
 
                 if (strVeriCode != Session["SSVC"].ToString().ToLower())
                 {
-                    MessageBox.ShowAndRedirect(this, "错误的验证码，请重新登陆", GetADDispUrl());
+                    MessageBox.ShowAndRedirect(this, "错误的验证码，请重新登陆", GetReturnUrl());
                     return;
                 }
                 Session.Remove("SSVC");   //验证码只能用一次
@@ -69,18 +69,18 @@ namespace MyMusic.ManageMent
                 }
                 else
                 {
-                    MessageBox.ShowAndRedirect(this, "用户名或密码错误，请重新登陆", GetADDispUrl());
+                    MessageBox.ShowAndRedirect(this, "用户名或密码错误，请重新登陆", GetReturnUrl());
                 }
                 objDs.Dispose();
             }
             else
             {
-                MessageBox.ShowAndRedirect(this, "验证码无效，请重新登陆", GetADDispUrl());
+                MessageBox.ShowAndRedirect(this, "验证码无效，请重新登陆", GetReturnUrl());
                 return;
             }
         }
 
-        private string GetADDispUrl()
+        private string GetReturnUrl()
         {
             if (Request.UrlReferrer != null)
                 return Request.UrlReferrer.AbsoluteUri;

@@ -354,9 +354,9 @@ namespace MyMusic.ManageMent.Comment
             int ID = 0;
             MyMusic.BLL.Comment bll = new MyMusic.BLL.Comment();
             //遍历分类全部的ID
-            foreach (string idList in GetSelectionID())
+            foreach (string strID in GetSelectionID())
             {
-                ID = int.Parse(idList);
+                ID = int.Parse(strID);
                 if (ID != 0)
                 {
                     bll.Delete(ID);

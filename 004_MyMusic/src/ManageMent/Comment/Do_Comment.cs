@@ -13,12 +13,12 @@ namespace MyMusic.ManageMent.Comment
     public class Do_Comment : System.Web.UI.Page
     {
         private int nID;
-        private string aCtion;
+        private string action;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                this.aCtion = Request.QueryString["a"].Trim();
+                this.action = Request.QueryString["a"].Trim();
             }
             if (Request.QueryString["id"] != null)
             {
@@ -26,7 +26,7 @@ namespace MyMusic.ManageMent.Comment
             }
             if (!IsPostBack)
             {
-                if (this.aCtion == "del")
+                if (this.action == "del")
                 {
                     MyMusic.BLL.Comment Comment = new MyMusic.BLL.Comment();
                     Comment.Delete(nID);

@@ -27,12 +27,12 @@ namespace MyMusic.ManageMent.Host
         protected Label lbAdminName;
 
         private int nID;
-        private string aCtion;
+        private string action;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                this.aCtion = Request.QueryString["a"].Trim();
+                this.action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -46,17 +46,17 @@ namespace MyMusic.ManageMent.Host
             }
             if (!IsPostBack)
             {
-                if (this.aCtion == "edit")
+                if (this.action == "edit")
                 {
                     this.BindData();
                 }
-                if (this.aCtion == "del")
+                if (this.action == "del")
                 {
                     MyMusic.BLL.Host Host = new MyMusic.BLL.Host();
                     Host.Delete(nID);
                     Response.Write("<script>alert('删除成功');window.location.replace('Admin_Host.aspx');</script>");
                 }
-                if (this.aCtion == "add")
+                if (this.action == "add")
                 {
                     this.txtConsumeID.Text = "此编号将由系统自动生成";
                     this.txtActDAT.Text = System.DateTime.Now.ToString();
@@ -119,7 +119,7 @@ namespace MyMusic.ManageMent.Host
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (this.aCtion == "edit")
+            if (this.action == "edit")
                 Edit();
             else
                 Add();

@@ -19,8 +19,7 @@ namespace MyMusic.ManageMent.MakeHtml
         private void PageInit()
         {
             BLL.SingerType bll = new BLL.SingerType();
-            List<Model.SingerType> modelList = new List<Model.SingerType>();
-            modelList = bll.GetModelList(" 1=1");
+            List<Model.SingerType> modelList = bll.GetModelList(" 1=1");
             ddlSingerType.DataSource = modelList;
             ddlSingerType.DataTextField = "SingerTypeName";
             ddlSingerType.DataValueField = "SingerTypeID";

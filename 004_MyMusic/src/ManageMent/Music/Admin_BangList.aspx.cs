@@ -149,14 +149,14 @@ namespace MyMusic.ManageMent.Music
                 }
 
                 string ID = "";
-                string strFlie = "Do_BangList.aspx";
+                string strFile = "Do_BangList.aspx";
                 ID = e.Row.Cells[1].Text;
 
 
                 e.Row.Attributes.Add("onmouseover", "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
                 e.Row.Cells[6].Text = "<a title=\"编辑\" href=\"Do_BangList.aspx?a=edit&id=" + ID + "\">编辑</a>｜" +
-                  "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFlie + "?a=del&id=" + ID + "'\">删除</a>";
+                  "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFile + "?a=del&id=" + ID + "'\">删除</a>";
             }
         }
 

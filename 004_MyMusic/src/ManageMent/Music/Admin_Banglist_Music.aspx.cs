@@ -182,7 +182,7 @@ namespace MyMusic.ManageMent.Music
                 }
 
                 string ID = "";
-                string u = "Admin_BangList_Music.aspx";
+                string strFile = "Admin_BangList_Music.aspx";
 
                 ID = e.Row.Cells[1].Text;
 
@@ -191,7 +191,7 @@ namespace MyMusic.ManageMent.Music
 
                 TableCell lasttd = e.Row.Cells[5];
 
-                lasttd.Text = "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + u + "?a=del&id=" + ID + "&b=" + nBangListID + "'\">删除</a>";
+                lasttd.Text = "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFile + "?a=del&id=" + ID + "&b=" + nBangListID + "'\">删除</a>";
             }
         }
 

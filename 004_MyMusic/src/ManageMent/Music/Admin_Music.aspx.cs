@@ -48,11 +48,11 @@ namespace MyMusic.ManageMent.Music
                 PageInit();
                 if (!string.IsNullOrEmpty(Request.QueryString["page"]))
                 {
-                    string result = "";
-                    result = Request.QueryString["page"].ToString();
+                    string page = "";
+                    page = Request.QueryString["page"].ToString();
                     string tbname = "Music";
                     string FieldKey = "ID";
-                    int PageCurrent = int.Parse(result);
+                    int PageCurrent = int.Parse(page);
                     int PageSize = 20;
                     string FieldShow = " ID as '编号',MusicID as '歌曲ID',MusicName as '歌曲名称',SpecialID as '专辑名称',SingerID as '所属歌手',Language as '语种',CodeType as '音乐格式',CreateDate as '添加日期',IsLocal as '是否本地数据',MusicID as '操作'";
                     string FieldOrder = "ID DESC";
@@ -96,13 +96,13 @@ namespace MyMusic.ManageMent.Music
                         System.Web.UI.WebControls.ListItem li = new System.Web.UI.WebControls.ListItem("第 " + (i + 1).ToString() + "页", (i + 1).ToString());
                         ddlPageIndex.Items.Add(li);
                     }
-                    ddlPageIndex.Text = result;
-                    if (result == "1")
+                    ddlPageIndex.Text = page;
+                    if (page == "1")
                     {
                         btnFrist.Enabled = false;
                         btnPre.Enabled = false;
                     }
-                    if (result == ddlPageIndex.Items.Count.ToString())
+                    if (page == ddlPageIndex.Items.Count.ToString())
                     {
                         btnNext.Enabled = false;
                         btnEnd.Enabled = false;
@@ -126,8 +126,8 @@ namespace MyMusic.ManageMent.Music
                 }
                 else
                 {
-                    string urlstr11 = Request.Url.AbsoluteUri;
-                    Response.Redirect(SetQueryString(urlstr11, "page", "1"));
+                    string urlstr = Request.Url.AbsoluteUri;
+                    Response.Redirect(SetQueryString(urlstr, "page", "1"));
                 }
             }
         }
@@ -207,12 +207,12 @@ namespace MyMusic.ManageMent.Music
                 {
                     e.Row.Cells[6].Text = Common.Utils.GetLanguage(int.Parse(e.Row.Cells[6].Text));
                 }
-                string sid = "";
-                string p1 = "Do_Music.aspx";
-                sid = e.Row.Cells[2].Text;
+                string ID = "";
+                string strFile = "Do_Music.aspx";
+                ID = e.Row.Cells[2].Text;
                 e.Row.Attributes.Add("onmouseover", "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
-                e.Row.Cells[10].Text = "<a title=\"编辑\" href=\"Do_Music.aspx?a=edit&id=" + sid + "\">编辑</a>｜<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + p1 + "?a=del&id=" + sid + "'\">删除</a>";
+                e.Row.Cells[10].Text = "<a title=\"编辑\" href=\"Do_Music.aspx?a=edit&id=" + ID + "\">编辑</a>｜<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFile + "?a=del&id=" + ID + "'\">删除</a>";
             }
         }
 
@@ -313,10 +313,10 @@ namespace MyMusic.ManageMent.Music
             Regex reg1 = new Regex(strPar + "=.*", RegexOptions.IgnoreCase);
             if (reg1.IsMatch(strURL))
             {
-                Regex req2 = new Regex(strPar + "=[^&]+&", RegexOptions.IgnoreCase);
-                if (req2.IsMatch(strURL))
+                Regex reg2 = new Regex(strPar + "=[^&]+&", RegexOptions.IgnoreCase);
+                if (reg2.IsMatch(strURL))
                 {
-                    return req2.Replace(strURL, strPar + "=" + strNewValue + "&");
+                    return reg2.Replace(strURL, strPar + "=" + strNewValue + "&");
                 }
                 else
                 {

@@ -29,11 +29,11 @@ namespace MyMusic.ManageMent.Music
             {
                 if (!string.IsNullOrEmpty(Request.QueryString["page"]))
                 {
-                    string p = "";
-                    p = Request.QueryString["page"].ToString();
+                    string page = "";
+                    page = Request.QueryString["page"].ToString();
                     string TableName = "Singer";
                     string FieldKey = "ID";
-                    int PageCurrent = int.Parse(p);
+                    int PageCurrent = int.Parse(page);
                     int PageSize = 18;
                     string FieldShow = " ID as '编号',SingerID as '歌手ID',SingerName as '歌手姓名',SingerTypeID as '所属分类',DefaultCode as '首字母',ID as '操作'";
                     string FieldOrder = "ID DESC";
@@ -55,8 +55,8 @@ namespace MyMusic.ManageMent.Music
                         txtKW.Text = strkw;
                         Where = Where + string.Format(" AND SingerName like '%{0}%'", strkw.Replace("'", "''"));
                     }
-                    DataSet dsCount = function_PageView(TableName, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
-                    if (dsCount.Tables[0].Rows.Count == 0 && RecordCount != 0)
+                    DataSet ds = function_PageView(TableName, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, Where, out RecordCount, out PageCount);
+                    if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)
                     {
                         Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
@@ -68,14 +68,14 @@ namespace MyMusic.ManageMent.Music
                         ddlPageIndex.Items.Add(item);
                     }
 
-                    ddlPageIndex.Text = p;
+                    ddlPageIndex.Text = page;
 
-                    if (p == "1")
+                    if (page == "1")
                     {
                         btnFrist.Enabled = false;
                         btnPre.Enabled = false;
                     }
-                    if (p == ddlPageIndex.Items.Count.ToString())
+                    if (page == ddlPageIndex.Items.Count.ToString())
                     {
                         btnNext.Enabled = false;
                         btnEnd.Enabled = false;
@@ -88,10 +88,10 @@ namespace MyMusic.ManageMent.Music
                         btnEnd.Enabled = false;
                         ddlPageIndex.Enabled = false;
                     }
-                    gView.DataSource = dsCount;
+                    gView.DataSource = ds;
                     gView.DataBind();
 
-                    if (dsCount.Tables[0].Rows.Count == 0)
+                    if (ds.Tables[0].Rows.Count == 0)
                         lblInfo.Text = "<center><font color='red'><b><br />暂时无数据</b></font></center>";
                     else
                     {
@@ -141,12 +141,12 @@ namespace MyMusic.ManageMent.Music
                     e.Row.Cells[3].Text = "<a href=\"Admin_Singer.aspx?st=" + id + "&page=1\">" + stModel.SingerTypeName + "</a>";
                 }
 
-                string id0 = "";
-                string str = "Do_Singer.aspx";
-                id0 = e.Row.Cells[0].Text;  
+                string ID = "";
+                string strFile = "Do_Singer.aspx";
+                ID = e.Row.Cells[0].Text;  
                 e.Row.Attributes.Add("onmouseover", "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
-                e.Row.Cells[5].Text = "<a title=\"编辑\" href=\"Do_Singer.aspx?a=edit&id=" + id0 + "\">编辑</a>｜<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + str + "?a=del&id=" + id0 + "'\">删除</a>";
+                e.Row.Cells[5].Text = "<a title=\"编辑\" href=\"Do_Singer.aspx?a=edit&id=" + ID + "\">编辑</a>｜<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFile + "?a=del&id=" + ID + "'\">删除</a>";
             }
         }
         private DataSet function_PageView(string tbname, string FieldKey, int PageCurrent, int PageSize,

@@ -227,7 +227,7 @@ namespace MyMusic.ManageMent.Music
                 }
 
                 string ID = "";
-                string strFlie = "Do_Special.aspx";
+                string strFile = "Do_Special.aspx";
                 // ID from the hidden cell 1 is used for the edit and delete links. The checkbox
                 // carries SpecialID instead.
                 ID = e.Row.Cells[1].Text;
@@ -236,7 +236,7 @@ namespace MyMusic.ManageMent.Music
                 e.Row.Attributes.Add("onmouseover", "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
                 e.Row.Cells[10].Text = "<a title=\"编辑\" href=\"Do_Special.aspx?a=edit&id=" + ID + "\">编辑</a>｜" +
-                  "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFlie + "?a=del&id=" + ID + "'\">删除</a>";
+                  "<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" + strFile + "?a=del&id=" + ID + "'\">删除</a>";
             }
         }
 
@@ -416,14 +416,14 @@ namespace MyMusic.ManageMent.Music
         protected void Button1_Click(object sender, EventArgs e)
         {
             int id = 0;
-            BLL.Special singerBLL = new BLL.Special();
+            BLL.Special specialBLL = new BLL.Special();
             foreach (string s in GetSelectionID())
             {
                 id = int.Parse(s);
                 // A zero id is skipped. Text that is not a number throws in int.Parse just above.
                 if (id != 0)
                 {
-                    singerBLL.DeleteBySpecialID(id);
+                    specialBLL.DeleteBySpecialID(id);
                 }
             }
             // The query string is kept, so the list returns with the same filters and page after

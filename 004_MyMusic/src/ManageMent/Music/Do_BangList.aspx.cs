@@ -12,13 +12,13 @@ namespace MyMusic.ManageMent.Music
     {
        
         private int nID;
-        private string aCtion;
+        private string action;
 
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -35,19 +35,19 @@ namespace MyMusic.ManageMent.Music
             if (!IsPostBack)
             {
 
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
 
-                if (aCtion == "del")
+                if (action == "del")
                 {
 
                     BangList bang = new BangList();
                     bang.Delete(nID);
                     Response.Write("<script>alert('删除成功');window.location.replace('Admin_BangList.aspx');</script>");
                 }
-                if (aCtion == "add")
+                if (action == "add")
                 {
                     txtConsumeID.Text = "此编号将由系统自动生成";
                     this.txtActDAT.Text = System.DateTime.Now.ToString();
@@ -107,7 +107,7 @@ namespace MyMusic.ManageMent.Music
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit")
+            if (action == "edit")
                 Edit();
             else
                 Add();

@@ -10,13 +10,13 @@ namespace MyMusic.ManageMent.Music
     {
         //Admin_Music 的链接传入的是 MusicID
         private int nID;
-        private string aCtion;
+        private string action;
 
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             if (Request.QueryString["id"] != null)
             {
@@ -24,11 +24,11 @@ namespace MyMusic.ManageMent.Music
             }
             if (!IsPostBack)
             {
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
-                if (aCtion == "del")
+                if (action == "del")
                 {
                     BLL.Music bll = new BLL.Music();
                     bll.DeleteByMusicID(nID);
@@ -64,7 +64,7 @@ namespace MyMusic.ManageMent.Music
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit")
+            if (action == "edit")
                 Edit();
         }
     }

@@ -16,12 +16,12 @@ namespace MyMusic.ManageMent.Music
     public partial class Do_Singer : System.Web.UI.Page
     {
         int nID;
-        string aCtion;
+        string action;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -37,13 +37,13 @@ namespace MyMusic.ManageMent.Music
             {
                 PageInit();
                 #region 修改歌手
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
                 #endregion
                 #region 删除歌手
-                if (aCtion == "del")
+                if (action == "del")
                 {
                     BLL.Singer singerbll = new BLL.Singer();
                     singerbll.Delete(nID);
@@ -51,7 +51,7 @@ namespace MyMusic.ManageMent.Music
                 }
                 #endregion                
                 #region 添加歌手
-                if (aCtion == "add")
+                if (action == "add")
                 {
                     txtConsumeID.Text = "此编号将由系统自动生成";
                     txtActDAT.Text = DateTime.Now.ToString();
@@ -96,7 +96,7 @@ namespace MyMusic.ManageMent.Music
         public string UploadImg(HttpPostedFile file)
         {
             //上传服务器
-            string UploadService = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
+            string strServiceUrl = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
             string ObjDir = System.Configuration.ConfigurationSettings.AppSettings["UploadimgPath"];
             string strFileNameExt = "";                   //可用来在判断文件格式
             string strFilePath = "";                        //文件路径
@@ -108,11 +108,11 @@ namespace MyMusic.ManageMent.Music
             stream.Read(upBytes, 0, file.ContentLength);
             stream.Close();
             MyMusic.UploadService.UploadService upload = new MyMusic.UploadService.UploadService();  //图片上传WEB服务
-            upload.Url = UploadService;
+            upload.Url = strServiceUrl;
             string uploadFileName = file.FileName.Substring(file.FileName.LastIndexOf("\\") + 1);  //获取文件全名
             string OutFile = upload.Upload(upBytes, uploadFileName, ObjDir);
             if (!OutFile.StartsWith("/")) return OutFile;                  //上传服务未保存文件时返回其提示
-            strFilePath = UploadService.Substring(0, UploadService.LastIndexOf("/")) + OutFile;    //得到文件路径
+            strFilePath = strServiceUrl.Substring(0, strServiceUrl.LastIndexOf("/")) + OutFile;    //得到文件路径
             return "ok|" + strFilePath;
         }
         //删除上传图片
@@ -125,12 +125,12 @@ namespace MyMusic.ManageMent.Music
                 string OutFile = dr[0].ToString();
                 if (OutFile != "")
                 {
-                    string UploadService = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
+                    string strServiceUrl = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
                     string ObjDir = System.Configuration.ConfigurationSettings.AppSettings["UploadimgPath"];
                     try
                     {
                         MyMusic.UploadService.UploadService upload = new MyMusic.UploadService.UploadService();
-                        upload.Url = UploadService;
+                        upload.Url = strServiceUrl;
                         upload.Delete(ObjDir, OutFile.Substring(OutFile.LastIndexOf("/") + 1));
                     }
                     catch (Exception ex) { }
@@ -141,12 +141,12 @@ namespace MyMusic.ManageMent.Music
             {
                 if (this.txtSourceUrl.Text != "")
                 {
-                    string UploadService = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
+                    string strServiceUrl = System.Configuration.ConfigurationSettings.AppSettings["WebReference.UploadService"];
                     string ObjDir = System.Configuration.ConfigurationSettings.AppSettings["UploadimgPath"];
                     try
                     {
                         MyMusic.UploadService.UploadService upload = new MyMusic.UploadService.UploadService();
-                        upload.Url = UploadService;
+                        upload.Url = strServiceUrl;
                         upload.Delete(ObjDir, this.txtSourceUrl.Text.Substring(this.txtSourceUrl.Text.LastIndexOf("/") + 1));
                     }
                     catch (Exception ex) { }
@@ -162,8 +162,7 @@ namespace MyMusic.ManageMent.Music
         {
             //显示歌手类型
             BLL.SingerType bll = new BLL.SingerType();
-            List<Model.SingerType> lstModel = new List<Model.SingerType>();
-            lstModel = bll.GetModelList(" 1=1");
+            List<Model.SingerType> lstModel = bll.GetModelList(" 1=1");
 
             ddlSingerType.DataSource = lstModel;
             ddlSingerType.DataTextField = "SingerTypeName";
@@ -285,7 +284,7 @@ namespace MyMusic.ManageMent.Music
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit")
+            if (action == "edit")
                 Edit();
             else
                 Add(); 

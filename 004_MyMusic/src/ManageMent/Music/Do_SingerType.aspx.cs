@@ -14,13 +14,13 @@ namespace MyMusic.ManageMent.Music
     public partial class Do_SingerType : System.Web.UI.Page
     {
         private int nID = 0;
-        private string aCtion;
+        private string action;
 
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -34,17 +34,17 @@ namespace MyMusic.ManageMent.Music
             }
             if (!IsPostBack)
             {
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
-                if (aCtion == "del")
+                if (action == "del")
                 {
                     SingerType bll = new SingerType();
                     bll.Delete(nID);
                     Response.Write("<script>alert('删除成功');window.location.replace('Admin_SingerType.aspx');</script>");
                 }
-                if (aCtion == "add")//添加功能
+                if (action == "add")//添加功能
                 {
                     txtConsumeID.Text = "此编号将由系统自动生成";
                     txtActDAT.Text = System.DateTime.Now.ToString();
@@ -56,41 +56,40 @@ namespace MyMusic.ManageMent.Music
         protected void BindData()
         {
             SingerType bll = new SingerType();
-            MyMusic.Model.SingerType modle = bll.GetModel(nID);
-            this.txtSubject.Text = modle.SingerTypeName;
-            this.txtSortCode.Text = modle.SortNum.ToString();
-            this.txtConsumeID.Text = modle.SingerTypeID.ToString();
+            MyMusic.Model.SingerType model = bll.GetModel(nID);
+            this.txtSubject.Text = model.SingerTypeName;
+            this.txtSortCode.Text = model.SortNum.ToString();
+            this.txtConsumeID.Text = model.SingerTypeID.ToString();
         }
 
         //修改
         protected void Edit()
         {
             SingerType bll = new SingerType();
-            MyMusic.Model.SingerType modle = new MyMusic.Model.SingerType();
-            modle.SingerTypeName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
-            modle.SortNum = Convert.ToInt32(txtSortCode.Text.Trim());
-            modle.SingerTypeID = Convert.ToInt32(txtConsumeID.Text.Trim());
-            modle.ID = nID;
-            bll.Update(modle);
+            MyMusic.Model.SingerType model = new MyMusic.Model.SingerType();
+            model.SingerTypeName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            model.SortNum = Convert.ToInt32(txtSortCode.Text.Trim());
+            model.SingerTypeID = Convert.ToInt32(txtConsumeID.Text.Trim());
+            model.ID = nID;
+            bll.Update(model);
 
-            CreateHtml obj = new CreateHtml();
             Response.Write("<script>alert('修改成功');window.location.replace('Admin_SingerType.aspx');</script>");
         }
         //新增
         protected void Add()
         {
             MyMusic.BLL.SingerType bll = new MyMusic.BLL.SingerType();
-            MyMusic.Model.SingerType modle = new MyMusic.Model.SingerType();
-            modle.SingerTypeName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
-            modle.SortNum = Convert.ToInt32(txtSortCode.Text.Trim());
-            modle.SingerTypeID = Convert.ToInt32(Common.Utils.GenCode("SingerType", "SingerTypeID"));
-            bll.Add(modle);
+            MyMusic.Model.SingerType model = new MyMusic.Model.SingerType();
+            model.SingerTypeName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            model.SortNum = Convert.ToInt32(txtSortCode.Text.Trim());
+            model.SingerTypeID = Convert.ToInt32(Common.Utils.GenCode("SingerType", "SingerTypeID"));
+            bll.Add(model);
             Response.Write("<script>alert('添加成功');window.location.replace('Admin_SingerType.aspx');</script>");
         }
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit") Edit();
+            if (action == "edit") Edit();
             else Add();
         }
     }

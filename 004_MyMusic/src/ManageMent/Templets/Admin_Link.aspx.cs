@@ -28,30 +28,29 @@ namespace MyMusic.ManageMent.Templets
             if (!this.Page.IsPostBack)
             {
                 string strPageNumber = "";
-                string txtTable = "SiteLink";//数据表
-                string txtKey = "ID";//主键
-                int txtPageNow_text = 1;//当前页码
-                int txtPageSize = 18;//每页显示数量
-                string txtShow = " ID as '编号',LinkID as '链接ID',SiteDomian as '网站地址',SiteName as '网站名称',CreateDate as '添加日期',ID as '操作'";//选择要查询显示的字段
-                string txtOrder = "ID DESC";//排序
+                string tbname = "SiteLink";//数据表
+                string FieldKey = "ID";//主键
+                int PageCurrent = 1;//当前页码
+                int PageSize = 18;//每页显示数量
+                string FieldShow = " ID as '编号',LinkID as '链接ID',SiteDomian as '网站地址',SiteName as '网站名称',CreateDate as '添加日期',ID as '操作'";//选择要查询显示的字段
+                string FieldOrder = "ID DESC";//排序
                 string condition = " 1=1 ";//条件
-                string txtParameter = "";
+                string kw = "";
 
                 if (!string.IsNullOrEmpty(Request.QueryString["page"]))// 如果无参数，将自动跳转至第一页
                 {
                     // 页码
-                    strPageNumber = "";
                     strPageNumber = Request.QueryString["page"].ToString();
                     if (Request.QueryString["kw"] != null)
                     {
-                        txtParameter = Request.QueryString["kw"].ToString();
-                        txtKW.Text = txtParameter;
-                        condition += string.Format(" AND SiteName like '%{0}%'", txtParameter.Replace("'", "''"));
+                        kw = Request.QueryString["kw"].ToString();
+                        txtKW.Text = kw;
+                        condition += string.Format(" AND SiteName like '%{0}%'", kw.Replace("'", "''"));
                     }
-                    txtPageNow_text = int.Parse(strPageNumber);
-                    DataSet ds = function_PageView(txtTable, txtKey, txtPageNow_text, txtPageSize, txtShow, txtOrder, condition, out RecordCount, out PageCount);
+                    PageCurrent = int.Parse(strPageNumber);
+                    DataSet ds = function_PageView(tbname, FieldKey, PageCurrent, PageSize, FieldShow, FieldOrder, condition, out RecordCount, out PageCount);
 
-                    if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)// 防止恶意修改文件名
+                    if (ds.Tables[0].Rows.Count == 0 && RecordCount != 0)// 页码超出范围时跳到最后一页
                     {
                         Response.Redirect(SetQueryString(Request.Url.AbsoluteUri, "page", PageCount.ToString()));
                         Response.End();
@@ -122,15 +121,15 @@ namespace MyMusic.ManageMent.Templets
         {
             if (e.Row.RowIndex >= 0)
             {
-                string lblID = "";
-                string editurl = "Do_Link.aspx";
-                lblID = e.Row.Cells[0].Text;
+                string ID = "";
+                string strFile = "Do_Link.aspx";
+                ID = e.Row.Cells[0].Text;
                 e.Row.Attributes.Add("onmouseover",
                                      "this.oldcolor=this.style.backgroundColor;this.style.backgroundColor='infobackground'");
                 e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.oldcolor");
-                e.Row.Cells[5].Text = "<a title=\"编辑\" href=\"Do_Link.aspx?a=edit&id=" + lblID +
+                e.Row.Cells[5].Text = "<a title=\"编辑\" href=\"Do_Link.aspx?a=edit&id=" + ID +
                                       "\">编辑</a>｜<a title=\"删除\" href=\"javascript:if(confirm('确实要删除?'))location='" +
-                                      editurl + "?a=del&id=" + lblID + "'\">删除</a>";
+                                      strFile + "?a=del&id=" + ID + "'\">删除</a>";
             }
         }
 

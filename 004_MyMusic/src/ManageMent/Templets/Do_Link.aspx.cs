@@ -13,12 +13,12 @@ namespace MyMusic.ManageMent.Templets
     public partial class Do_Link : System.Web.UI.Page
     {
         private int nID = 0;
-        private string aCtion;
+        private string action;
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -32,17 +32,17 @@ namespace MyMusic.ManageMent.Templets
             }
             if (!IsPostBack)
             {
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
-                if (aCtion == "del")
+                if (action == "del")
                 {
                     SiteLink bll = new SiteLink();
                     bll.Delete(nID);
                     Response.Write("<script>alert('删除成功');window.location.replace('Admin_Link.aspx');</script>");
                 }
-                if (aCtion == "add")//添加功能
+                if (action == "add")//添加功能
                 {
                     txtConsumeID.Text = "此编号将由系统自动生成";
                     txtActDAT.Text = System.DateTime.Now.ToString();
@@ -54,42 +54,42 @@ namespace MyMusic.ManageMent.Templets
         protected void BindData()
         {
             SiteLink bll = new SiteLink();
-            MyMusic.Model.SiteLink modle = bll.GetModel(nID);
-            this.txtSubject.Text = modle.SiteName;
-            this.txtDomain.Text = modle.SiteDomian;
-            this.txtConsumeID.Text = modle.LinkID.ToString();
-            this.txtActDAT.Text = modle.CreateDate.ToString();
+            MyMusic.Model.SiteLink model = bll.GetModel(nID);
+            this.txtSubject.Text = model.SiteName;
+            this.txtDomain.Text = model.SiteDomian;
+            this.txtConsumeID.Text = model.LinkID.ToString();
+            this.txtActDAT.Text = model.CreateDate.ToString();
         }
 
         //修改
         protected void Edit()
         {
             SiteLink bll = new SiteLink();
-            MyMusic.Model.SiteLink modle = new MyMusic.Model.SiteLink();
-            modle.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
-            modle.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
-            modle.LinkID = Convert.ToInt32(txtConsumeID.Text.Trim());
-            modle.ID = nID;
-            bll.Update(modle);
+            MyMusic.Model.SiteLink model = new MyMusic.Model.SiteLink();
+            model.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            model.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
+            model.LinkID = Convert.ToInt32(txtConsumeID.Text.Trim());
+            model.ID = nID;
+            bll.Update(model);
             Response.Write("<script>alert('修改成功');window.location.replace('Admin_Link.aspx');</script>");
         }
         //新增
         protected void Add()
         {
             SiteLink bll = new SiteLink();
-            MyMusic.Model.SiteLink modle = new MyMusic.Model.SiteLink();
+            MyMusic.Model.SiteLink model = new MyMusic.Model.SiteLink();
             
-            modle.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
-            modle.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
-            modle.LinkID = Convert.ToInt32(Common.Utils.GenCode("SiteLink", "LinkID"));
-            modle.CreateDate = DateTime.Now;
-            bll.Add(modle);
+            model.SiteName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            model.SiteDomian = Common.Utils.ChkSQL(txtDomain.Text.Trim());
+            model.LinkID = Convert.ToInt32(Common.Utils.GenCode("SiteLink", "LinkID"));
+            model.CreateDate = DateTime.Now;
+            bll.Add(model);
             Response.Write("<script>alert('添加成功');window.location.replace('Admin_Link.aspx');</script>");
         }
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit") Edit();
+            if (action == "edit") Edit();
             else Add();
         }
     }

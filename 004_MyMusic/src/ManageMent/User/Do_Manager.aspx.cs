@@ -11,13 +11,13 @@ namespace MyMusic.ManageMent.User
     public partial class Do_Manager : System.Web.UI.Page
     {
         private int nID = 0;
-        private string aCtion;
+        private string action;
 
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["a"] != null && Request.QueryString["a"] != "")
             {
-                aCtion = Request.QueryString["a"].Trim();
+                action = Request.QueryString["a"].Trim();
             }
             else
             {
@@ -31,11 +31,11 @@ namespace MyMusic.ManageMent.User
             }
             if (!IsPostBack)
             {
-                if (aCtion == "edit")
+                if (action == "edit")
                 {
                     BindData();
                 }
-                if (aCtion == "del")
+                if (action == "del")
                 {
                     MyMusic.BLL.Manager bll = new MyMusic.BLL.Manager();
                     if (int.Parse(Session["KEN_AdminID"].ToString()) == nID)
@@ -46,7 +46,7 @@ namespace MyMusic.ManageMent.User
                     bll.Delete(nID);
                     Response.Write("<script>alert('删除成功');window.location.replace('Admin_Manager.aspx');</script>");
                 }
-                if (aCtion == "add")//添加功能
+                if (action == "add")//添加功能
                 {
                     txtConsumeID.Text = "此编号将由系统自动生成";
                     txtActDAT.Text = System.DateTime.Now.ToString();
@@ -58,51 +58,51 @@ namespace MyMusic.ManageMent.User
         protected void BindData()
         {
             MyMusic.BLL.Manager bll = new MyMusic.BLL.Manager();
-            MyMusic.Model.Manager modle = bll.GetModel(nID);
-            this.txtSubject.Text = modle.ManagerName;
-            this.txtConsumeID.Text = modle.ID.ToString();
-            this.txtActDAT.Text = modle.CreateDate.ToString();
-            this.txtPass.Text = modle.PassWord;
+            MyMusic.Model.Manager model = bll.GetModel(nID);
+            this.txtSubject.Text = model.ManagerName;
+            this.txtConsumeID.Text = model.ID.ToString();
+            this.txtActDAT.Text = model.CreateDate.ToString();
+            this.txtPass.Text = model.PassWord;
         }
         
         //修改
         protected void Edit()
         {
             MyMusic.BLL.Manager bll = new MyMusic.BLL.Manager();
-            MyMusic.Model.Manager modle = new MyMusic.Model.Manager();
-            modle.ManagerName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            MyMusic.Model.Manager model = new MyMusic.Model.Manager();
+            model.ManagerName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
             //对比密码有没有改动
             if (txtPass.Text.Trim() != bll.GetModel(nID).PassWord)
             {
-                modle.PassWord = Common.Utils.MD5(txtPass.Text.Trim());
+                model.PassWord = Common.Utils.MD5(txtPass.Text.Trim());
             }
             else
             {
-                modle.PassWord = txtPass.Text.Trim();
+                model.PassWord = txtPass.Text.Trim();
             }
-            modle.ID = nID;
-            bll.Update(modle);
+            model.ID = nID;
+            bll.Update(model);
             Response.Write("<script>alert('修改成功');window.location.replace('Admin_Manager.aspx');</script>");
         }
         //新增
         protected void Add()
         {
             MyMusic.BLL.Manager bll = new MyMusic.BLL.Manager();
-            MyMusic.Model.Manager modle = new MyMusic.Model.Manager();
+            MyMusic.Model.Manager model = new MyMusic.Model.Manager();
 
-            modle.ManagerName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
-            modle.PassWord = Common.Utils.MD5(txtPass.Text.Trim());
-            modle.CreateDate = DateTime.Now;
-            modle.LastLogin = modle.CreateDate;
-            modle.LastIP = Common.Utils.GetRealIP();
+            model.ManagerName = Common.Utils.ChkSQL(txtSubject.Text.Trim());
+            model.PassWord = Common.Utils.MD5(txtPass.Text.Trim());
+            model.CreateDate = DateTime.Now;
+            model.LastLogin = model.CreateDate;
+            model.LastIP = Common.Utils.GetRealIP();
 
-            bll.Add(modle);
+            bll.Add(model);
             Response.Write("<script>alert('添加成功');window.location.replace('Admin_Manager.aspx');</script>");
         }
 
         protected void Button2_Click(object sender, EventArgs e)
         {
-            if (aCtion == "edit") Edit();
+            if (action == "edit") Edit();
             else Add();
         }
     }
