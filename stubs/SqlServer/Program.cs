@@ -147,7 +147,7 @@ namespace SqlServer
             token = token.Trim();
             object v;
             if (token.StartsWith("@")) return prms.TryGetValue(token, out v) ? v : DBNull.Value;
-            return text.LiteralOf(token) ?? (object)token.Trim('[', ']', '"');
+            return text.LiteralOf(token) ?? token.Trim('[', ']', '"');
         }
 
         /// <summary>Evaluates a T-SQL expression through SQLite with the variables bound.</summary>

@@ -113,18 +113,18 @@ namespace SqlServer
                 if (sb[i] != '+') continue;
                 int l = i - 1; while (l >= 0 && char.IsWhiteSpace(sb[l])) l--;
                 int r = i + 1; while (r < sb.Length && char.IsWhiteSpace(sb[r])) r++;
-                bool str = (l >= 0 && sb[l] == '\u0002') || (r < sb.Length && sb[r] == '\u0001');
-                if (!str && l >= 0 && IsWord(sb[l]))
+                bool isString = (l >= 0 && sb[l] == '\u0002') || (r < sb.Length && sb[r] == '\u0001');
+                if (!isString && l >= 0 && IsWord(sb[l]))
                 {
                     int s = l; while (s > 0 && IsWord(sb[s - 1])) s--;
-                    str = sb[s] == '@' && param(sb.ToString(s, l - s + 1)) is string;
+                    isString = sb[s] == '@' && param(sb.ToString(s, l - s + 1)) is string;
                 }
-                if (!str && r < sb.Length && sb[r] == '@')
+                if (!isString && r < sb.Length && sb[r] == '@')
                 {
                     int e = r; while (e < sb.Length && IsWord(sb[e])) e++;
-                    str = param(sb.ToString(r, e - r)) is string;
+                    isString = param(sb.ToString(r, e - r)) is string;
                 }
-                if (str) { sb.Remove(i, 1); sb.Insert(i, "||"); }
+                if (isString) { sb.Remove(i, 1); sb.Insert(i, "||"); }
             }
             return sb.ToString();
         }
