@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Common;
-using MyMusic.AppClass;
 using MyMusic.BLL;
 
 namespace MyMusic.ManageMent.Music
